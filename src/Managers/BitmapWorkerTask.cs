@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+
+using Android.Graphics;
+using Android.Media;
+using Android.OS;
+using Android.Widget;
+using Android.Content;
+using Android.Content.Res;
+using Android.Graphics.Drawables;
+
+using Drevo.Helpers;
+
+namespace Drevo.Managers
+{
+	public class BitmapWorkerTask : AsyncTask {
+		private readonly WeakReference<ImageView> imageViewReference;
+
+		private Context ac;
+		public string path;
+        private int anonOrPic = 0;
+		private bool nocache;
+
+
+		public int reqWidth = 100;
+		public int reqHeight = 100;
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="Drevo.Managers.BitmapWorkerTask"></see> class.
+		/// </summary>
+		/// <param name="imageView">Image view.</param>
+		/// <param name="ac">Ac.</param>
+        /// <param name="anonOrPic">1 - anonimous image, 0 - photo</param>
+        public BitmapWorkerTask(ImageView imageView, Context ac, int anonOrPic = 0, bool nocache = false)
+        {
+            imageViewReference = new WeakReference<ImageView>(imageView);
+
+            this.ac = ac;
+            this.anonOrPic = anonOrPic;
+            this.nocache = nocache;
+        }
+
+        protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
+        {
+            if (@params.Length < 2)
+            {
+                this.path = (string)@params[0];
+                return PhotoManager.decodeSampledBitmapFromFile(path, reqWidth, reqHeight);
+            }
+            else
+            {
+                return PhotoManager.decodeSampledBitmapFromFile((Resources)@params[0], (int)@params[1], reqWidth, reqHeight);
+            }
+        }
+
+        private void SetImageToView(int anonOrPic, ImageView iv, Bitmap bitmap)
+        { 
+            switch (anonOrPic) {
+                case 0:
+                    iv.SetImageBitmap(bitmap);
+                    break;
+                case 1:
+                		int radius = 0;
+                    	string tag = iv.Tag.ToString ();
+                    	radius = tag == "personAvatar" ? bitmap.Width/54 : (int)(bitmap.Width/11.5);
+                		string name = iv.Id.ToString ().Count() < 4 ? tag : iv.Id.ToString ();
+                		name = this.nocache ? "nocache" : name;
+
+                		if (iv.Id == Resource.Id.curImage) radius = bitmap.Width/2;
+
+                        var ad = new LayerDrawable(
+                            new Drawable[] { AndroidViewsHelper.RoundCornered(ac, name, new BitmapDrawable(bitmap), radius) }
+                        );
+
+                        iv.SetImageDrawable(ad);
+                    break;
+                case 2:
+                        var adr = new LayerDrawable(
+                            new Drawable[] { new BitmapDrawable(bitmap) }
+                        );
+
+                     try { 
+                        iv.SetImageDrawable(adr);
+                     } catch {
+                     	// Nothing here!
+                     }
+
+                    break;
+                default:
+                    break;
+            }
+        }
+
+
+        protected override void OnPostExecute(Java.Lang.Object result)
+		{
+			var bitmap = (Bitmap)result;
+
+			if (imageViewReference != null && bitmap != null)
+			{
+				ImageView imageView = null;
+				imageViewReference.TryGetTarget(out imageView);
+				if (imageView != null)
+				{
+					try {
+						if (!string.IsNullOrEmpty(this.path)) {
+							var matrix = new Matrix ();
+
+							var exif = new ExifInterface (path);
+
+							string orientation = exif.GetAttribute (ExifInterface.TagOrientation);
+		
+							switch (orientation) {
+							case "6":
+								matrix.PreRotate (90);
+
+								bitmap = Bitmap.CreateBitmap (bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, false);
+
+								matrix.Dispose ();
+								matrix = null;
+								break;
+							case "1":
+								break;
+							default:
+								break;
+							}
+						}
+					} catch {
+						// Nothing here!
+					}
+
+					SetImageToView(anonOrPic, imageView, bitmap);
+				}
+			}
+		}
+	}
+}
