@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Net;
-using Android.Text;
 using Java.Util;
 using System.Collections;
 using Drevo.Managers;

@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Android.Runtime;
-using Android.Annotation;
 using Android.Content.PM;
 using System.IO;
 using Android.Graphics;
@@ -14,7 +13,6 @@ using Android.Graphics.Drawables;
 using System.IO.Compression;
 using System.Linq;
 
-using Drevo.GPlus;
 using Drevo.Contracts;
 using Drevo.Managers;
 

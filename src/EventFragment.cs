@@ -7,7 +7,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 
-using Drevo.Helpers;
 using Drevo.Managers;
 
 namespace Drevo

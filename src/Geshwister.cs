@@ -10,7 +10,6 @@ using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Preferences;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using Java.IO;
 using Uri = Android.Net.Uri;

@@ -25,9 +25,9 @@ using Android.Support.V4.Content;
 using Android.Support.V4.View;
 using Android.Util;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
 using Android.Support.V4.App;
+using DialogFragment = Android.App.DialogFragment;
 using Drevo.Managers;
 using Java.IO;
 

@@ -19,7 +19,6 @@ using Drevo.Managers;
 using Android.Gms.Maps.Model;
 using Android.Views;
 using System.Text.RegularExpressions;
-using Xamarin.Android;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Widget;

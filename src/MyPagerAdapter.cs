@@ -4,7 +4,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.Support.V4.App;
 using Android.Util;
 using Android.Views;

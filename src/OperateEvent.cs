@@ -11,8 +11,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Text.Style;
-using Android.Text;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
 

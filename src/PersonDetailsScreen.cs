@@ -11,11 +11,8 @@ using Android.Provider;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;
 using Android.Support.V4.View;
-using Android.Text;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
-using Layout = Android.Widget.AbsoluteLayout;
 using Path = System.IO.Path;
 using FragmentManager = Android.Support.V4.App.FragmentManager;
 using Fragment = Android.Support.V4.App.Fragment;
@@ -141,7 +138,7 @@ namespace Drevo
         private string GetRelativeName(string imageID) {
             string strToReturn = "";
             if (Regex.IsMatch(imageID, "^[1-9]*$"))
-                strToReturn =  ActivityHelper.RelativeStrings[int.Parse(imageID)];
+                strToReturn =  (string)ActivityHelper.RelativeStrings[int.Parse(imageID)];
             else if (Regex.IsMatch(imageID, "^1\\d{2}$")) 
                 strToReturn =  "MyChild";
 			else if (Regex.IsMatch(imageID, "^\\d.*00\\d.*$")) {

@@ -8,9 +8,7 @@ using System.Collections.Generic;
 using Org.Json;
 using Android.Net;
 using Java.Util;
-using Java.Text;
 using Android.Widget;
-using Android.Database.Sqlite;
 using Android.App;
 using Android.Preferences;
 
@@ -27,6 +25,12 @@ namespace Drevo
         private const int DETAILS = 3;
         private UriMatcher mUriMatcher = buildUriMatcher();
         private string mKey = "key=YOUR_GOOGLE_MAPS_API_KEY";
+
+        // The Places web service's address, which a preference may point elsewhere.
+        private string PlacesUrl
+        {
+            get { return PreferenceManager.GetDefaultSharedPreferences(Application.Context).GetString("places_url", "https://maps.googleapis.com/maps/api/place/"); }
+        }
 
         private static UriMatcher buildUriMatcher()
         {
@@ -239,7 +243,7 @@ namespace Drevo
             String output = "json";
 
             // Building the url to the web service
-            String url = "https://maps.googleapis.com/maps/api/place/details/" + output + "?" + parameters;
+            String url = PlacesUrl + "details/" + output + "?" + parameters;
 
             return url;
         }
@@ -285,7 +289,7 @@ namespace Drevo
             String output = "json";
 
             // Building the url to the web service
-            String url = "https://maps.googleapis.com/maps/api/place/autocomplete/" + output + "?" + parameters;
+            String url = PlacesUrl + "autocomplete/" + output + "?" + parameters;
 
             return url;
         }

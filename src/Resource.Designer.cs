@@ -39,6 +39,9 @@ namespace Drevo
 		public class Array
 		{
 			
+			// aapt resource value: 0x7f0c0008
+			public const int event_date_months_array = 2131492872;
+			
 			// aapt resource value: 0x7f0c0000
 			public const int HelpScreens = 2131492864;
 			
@@ -57,8 +60,14 @@ namespace Drevo
 			// aapt resource value: 0x7f0c0002
 			public const int HelpTextsProfile = 2131492866;
 			
+			// aapt resource value: 0x7f0c0009
+			public const int LangArray = 2131492873;
+			
 			// aapt resource value: 0x7f0c0007
 			public const int langs_array = 2131492871;
+			
+			// aapt resource value: 0x7f0c000a
+			public const int months = 2131492874;
 			
 			// aapt resource value: 0x7f0c0006
 			public const int months_array = 2131492870;
@@ -198,17 +207,26 @@ namespace Drevo
 		public class Color
 		{
 			
+			// aapt resource value: 0x7f07001f
+			public const int ab_background_root = 2131165215;
+			
 			// aapt resource value: 0x7f070012
 			public const int ab_dark = 2131165202;
 			
 			// aapt resource value: 0x7f070011
 			public const int ab_light = 2131165201;
 			
+			// aapt resource value: 0x7f070020
+			public const int ab_tab_background = 2131165216;
+			
 			// aapt resource value: 0x7f07000c
 			public const int accent = 2131165196;
 			
 			// aapt resource value: 0x7f070018
 			public const int actionbar = 2131165208;
+			
+			// aapt resource value: 0x7f070021
+			public const int actionBarColor = 2131165217;
 			
 			// aapt resource value: 0x7f070016
 			public const int black = 2131165206;
@@ -326,11 +344,17 @@ namespace Drevo
 		public class Drawable
 		{
 			
+			// aapt resource value: 0x7f02005e
+			public const int add_24 = 2130837598;
+			
 			// aapt resource value: 0x7f020000
 			public const int alive = 2130837504;
 			
 			// aapt resource value: 0x7f020001
 			public const int back = 2130837505;
+			
+			// aapt resource value: 0x7f02005f
+			public const int bg_fon = 2130837599;
 			
 			// aapt resource value: 0x7f020002
 			public const int blurd3 = 2130837506;
@@ -449,6 +473,9 @@ namespace Drevo
 			// aapt resource value: 0x7f020028
 			public const int empty2 = 2130837544;
 			
+			// aapt resource value: 0x7f020060
+			public const int eng_hint = 2130837600;
+			
 			// aapt resource value: 0x7f020029
 			public const int femaleAnon = 2130837545;
 			
@@ -542,6 +569,9 @@ namespace Drevo
 			// aapt resource value: 0x7f020047
 			public const int ic_pencil = 2130837575;
 			
+			// aapt resource value: 0x7f020061
+			public const int ic_picture_stub = 2130837601;
+			
 			// aapt resource value: 0x7f020048
 			public const int ic_plus = 2130837576;
 			
@@ -565,6 +595,12 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f02004f
 			public const int ic_zoom_in = 2130837583;
+			
+			// aapt resource value: 0x7f020062
+			public const int icAB = 2130837602;
+			
+			// aapt resource value: 0x7f020063
+			public const int icon20 = 2130837603;
 			
 			// aapt resource value: 0x7f020050
 			public const int iv_blueBack = 2130837584;
@@ -590,14 +626,23 @@ namespace Drevo
 			// aapt resource value: 0x7f020057
 			public const int menu = 2130837591;
 			
+			// aapt resource value: 0x7f020064
+			public const int my_home = 2130837604;
+			
 			// aapt resource value: 0x7f020058
 			public const int pershadow = 2130837592;
+			
+			// aapt resource value: 0x7f020065
+			public const int photo_shadow = 2130837605;
 			
 			// aapt resource value: 0x7f020059
 			public const int round_bottom = 2130837593;
 			
 			// aapt resource value: 0x7f02005a
 			public const int round_upper = 2130837594;
+			
+			// aapt resource value: 0x7f020066
+			public const int rus_hint = 2130837606;
 			
 			// aapt resource value: 0x7f02005b
 			public const int tab_selected = 2130837595;
@@ -607,6 +652,21 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f02005d
 			public const int tab_unselected = 2130837597;
+			
+			// aapt resource value: 0x7f020067
+			public const int tapus = 2130837607;
+			
+			// aapt resource value: 0x7f020068
+			public const int tapus_ru = 2130837608;
+			
+			// aapt resource value: 0x7f020069
+			public const int user = 2130837609;
+			
+			// aapt resource value: 0x7f02006a
+			public const int user_female = 2130837610;
+			
+			// aapt resource value: 0x7f02006b
+			public const int user_male = 2130837611;
 			
 			static Drawable()
 			{
@@ -621,8 +681,35 @@ namespace Drevo
 		public class Id
 		{
 			
+			// aapt resource value: 0x7f0e00c1
+			public const int BrudersSchweisterB_1 = 2131624129;
+			
+			// aapt resource value: 0x7f0e00c2
+			public const int BrudersSchweisterB_2 = 2131624130;
+			
+			// aapt resource value: 0x7f0e00c3
+			public const int BrudersSchweisterB_3 = 2131624131;
+			
+			// aapt resource value: 0x7f0e00c4
+			public const int BrudersSchweisterB_4 = 2131624132;
+			
+			// aapt resource value: 0x7f0e00c5
+			public const int BrudersSchweisterB_5 = 2131624133;
+			
+			// aapt resource value: 0x7f0e00c6
+			public const int BrudersSchweisterB_6 = 2131624134;
+			
+			// aapt resource value: 0x7f0e00c7
+			public const int BrudersSchweisterB_7 = 2131624135;
+			
 			// aapt resource value: 0x7f0e0032
 			public const int DeathLayout = 2131623986;
+			
+			// aapt resource value: 0x7f0e00c8
+			public const int FamilyLayoutBox = 2131624136;
+			
+			// aapt resource value: 0x7f0e00c9
+			public const int HintImgBros = 2131624137;
 			
 			// aapt resource value: 0x7f0e009c
 			public const int LinearLayout4 = 2131624092;
@@ -630,8 +717,38 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0023
 			public const int NameLabel = 2131623971;
 			
+			// aapt resource value: 0x7f0e00ca
+			public const int RadioGroupID = 2131624138;
+			
 			// aapt resource value: 0x7f0e0024
 			public const int TaskDetailsHeader = 2131623972;
+			
+			// aapt resource value: 0x7f0e00cb
+			public const int action_clear = 2131624139;
+			
+			// aapt resource value: 0x7f0e00cc
+			public const int action_contact_dev = 2131624140;
+			
+			// aapt resource value: 0x7f0e00cd
+			public const int action_dialog_children = 2131624141;
+			
+			// aapt resource value: 0x7f0e00ce
+			public const int action_dialog_spouse = 2131624142;
+			
+			// aapt resource value: 0x7f0e00cf
+			public const int action_go_to_relatives = 2131624143;
+			
+			// aapt resource value: 0x7f0e00d0
+			public const int action_search = 2131624144;
+			
+			// aapt resource value: 0x7f0e00d1
+			public const int action_settings = 2131624145;
+			
+			// aapt resource value: 0x7f0e00d2
+			public const int action_share_app = 2131624146;
+			
+			// aapt resource value: 0x7f0e00d3
+			public const int action_showmarker = 2131624147;
 			
 			// aapt resource value: 0x7f0e0005
 			public const int adjust_height = 2131623941;
@@ -645,6 +762,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e00a7
 			public const int aliveSpace = 2131624103;
 			
+			// aapt resource value: 0x7f0e00d4
+			public const int aqua = 2131624148;
+			
 			// aapt resource value: 0x7f0e0010
 			public const int b1 = 2131623952;
 			
@@ -653,6 +773,9 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e00a4
 			public const int birthDate = 2131624100;
+			
+			// aapt resource value: 0x7f0e00d5
+			public const int birthDay = 2131624149;
 			
 			// aapt resource value: 0x7f0e002d
 			public const int birthEditDay = 2131623981;
@@ -669,6 +792,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e002b
 			public const int birthLayout = 2131623979;
 			
+			// aapt resource value: 0x7f0e00d6
+			public const int birthMonthsList = 2131624150;
+			
 			// aapt resource value: 0x7f0e00a9
 			public const int birthPlace = 2131624105;
 			
@@ -678,11 +804,32 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0039
 			public const int birthPlaceLayout = 2131623993;
 			
+			// aapt resource value: 0x7f0e00d7
+			public const int birthYear17 = 2131624151;
+			
+			// aapt resource value: 0x7f0e00d8
+			public const int birthYear17_19 = 2131624152;
+			
 			// aapt resource value: 0x7f0e0054
 			public const int box = 2131624020;
 			
 			// aapt resource value: 0x7f0e0018
 			public const int bro = 2131623960;
+			
+			// aapt resource value: 0x7f0e00d9
+			public const int btnFemale = 2131624153;
+			
+			// aapt resource value: 0x7f0e00da
+			public const int btnMale = 2131624154;
+			
+			// aapt resource value: 0x7f0e00db
+			public const int buttonBackup = 2131624155;
+			
+			// aapt resource value: 0x7f0e00dc
+			public const int buttonRestore = 2131624156;
+			
+			// aapt resource value: 0x7f0e00dd
+			public const int buttonSaveConfig = 2131624157;
 			
 			// aapt resource value: 0x7f0e0017
 			public const int check = 2131623959;
@@ -714,6 +861,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e008f
 			public const int counter = 2131624079;
 			
+			// aapt resource value: 0x7f0e00de
+			public const int curImage = 2131624158;
+			
 			// aapt resource value: 0x7f0e004b
 			public const int dateBlock = 2131624011;
 			
@@ -723,14 +873,26 @@ namespace Drevo
 			// aapt resource value: 0x7f0e004e
 			public const int dateMonth = 2131624014;
 			
+			// aapt resource value: 0x7f0e00df
+			public const int dateMonthSpinner = 2131624159;
+			
 			// aapt resource value: 0x7f0e0040
 			public const int dateSwitcher = 2131624000;
 			
 			// aapt resource value: 0x7f0e004f
 			public const int dateYear = 2131624015;
 			
+			// aapt resource value: 0x7f0e00e0
+			public const int datesPersonDetails = 2131624160;
+			
+			// aapt resource value: 0x7f0e00e1
+			public const int datesSwitch = 2131624161;
+			
 			// aapt resource value: 0x7f0e00a5
 			public const int deathDate = 2131624101;
+			
+			// aapt resource value: 0x7f0e00e2
+			public const int deathDay = 2131624162;
 			
 			// aapt resource value: 0x7f0e0034
 			public const int deathEditDay = 2131623988;
@@ -744,11 +906,32 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0038
 			public const int deathEditYear2 = 2131623992;
 			
+			// aapt resource value: 0x7f0e00e3
+			public const int deathMonthsList = 2131624163;
+			
+			// aapt resource value: 0x7f0e00e4
+			public const int deathYear17 = 2131624164;
+			
+			// aapt resource value: 0x7f0e00e5
+			public const int deathYear17_19 = 2131624165;
+			
+			// aapt resource value: 0x7f0e00e6
+			public const int del_event_action = 2131624166;
+			
+			// aapt resource value: 0x7f0e00e7
+			public const int edit_event_action = 2131624167;
+			
+			// aapt resource value: 0x7f0e00e8
+			public const int editpanel = 2131624168;
+			
 			// aapt resource value: 0x7f0e0050
 			public const int evPlace = 2131624016;
 			
 			// aapt resource value: 0x7f0e003c
 			public const int eventCancel = 2131623996;
+			
+			// aapt resource value: 0x7f0e00e9
+			public const int eventPlace = 2131624169;
 			
 			// aapt resource value: 0x7f0e003d
 			public const int eventSave = 2131623997;
@@ -777,6 +960,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0076
 			public const int father_p = 2131624054;
 			
+			// aapt resource value: 0x7f0e00ea
+			public const int fio = 2131624170;
+			
 			// aapt resource value: 0x7f0e00a0
 			public const int fio1 = 2131624096;
 			
@@ -789,11 +975,68 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0022
 			public const int fioLayoutEdit = 2131623970;
 			
+			// aapt resource value: 0x7f0e00eb
+			public const int fio_large = 2131624171;
+			
 			// aapt resource value: 0x7f0e00a1
 			public const int firstName = 2131624097;
 			
 			// aapt resource value: 0x7f0e0025
 			public const int firstNameEdit = 2131623973;
+			
+			// aapt resource value: 0x7f0e00ec
+			public const int fr1 = 2131624172;
+			
+			// aapt resource value: 0x7f0e00ed
+			public const int fr_birthDate = 2131624173;
+			
+			// aapt resource value: 0x7f0e00ee
+			public const int fr_birthPlace = 2131624174;
+			
+			// aapt resource value: 0x7f0e00ef
+			public const int fr_deathDate = 2131624175;
+			
+			// aapt resource value: 0x7f0e00f0
+			public const int fr_editLayout = 2131624176;
+			
+			// aapt resource value: 0x7f0e00f1
+			public const int fr_edit_birth = 2131624177;
+			
+			// aapt resource value: 0x7f0e00f2
+			public const int fr_edit_birth_place = 2131624178;
+			
+			// aapt resource value: 0x7f0e00f3
+			public const int fr_edit_camera = 2131624179;
+			
+			// aapt resource value: 0x7f0e00f4
+			public const int fr_edit_change_photo = 2131624180;
+			
+			// aapt resource value: 0x7f0e00f5
+			public const int fr_edit_death = 2131624181;
+			
+			// aapt resource value: 0x7f0e00f6
+			public const int fr_edit_firstName = 2131624182;
+			
+			// aapt resource value: 0x7f0e00f7
+			public const int fr_edit_gallery = 2131624183;
+			
+			// aapt resource value: 0x7f0e00f8
+			public const int fr_edit_lastName = 2131624184;
+			
+			// aapt resource value: 0x7f0e00f9
+			public const int fr_edit_ok = 2131624185;
+			
+			// aapt resource value: 0x7f0e00fa
+			public const int fr_edit_secondName = 2131624186;
+			
+			// aapt resource value: 0x7f0e00fb
+			public const int fr_fioLayout = 2131624187;
+			
+			// aapt resource value: 0x7f0e00fc
+			public const int fr_firstName = 2131624188;
+			
+			// aapt resource value: 0x7f0e00fd
+			public const int fr_lastName = 2131624189;
 			
 			// aapt resource value: 0x7f0e009a
 			public const int fragmentContainer = 2131624090;
@@ -807,17 +1050,38 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0041
 			public const int fromBlock = 2131624001;
 			
+			// aapt resource value: 0x7f0e00fe
+			public const int fromDateBlock = 2131624190;
+			
+			// aapt resource value: 0x7f0e00ff
+			public const int fromDateDay = 2131624191;
+			
+			// aapt resource value: 0x7f0e0100
+			public const int fromDateYear = 2131624192;
+			
 			// aapt resource value: 0x7f0e0043
 			public const int fromDay = 2131624003;
 			
 			// aapt resource value: 0x7f0e0044
 			public const int fromMonth = 2131624004;
 			
+			// aapt resource value: 0x7f0e0101
+			public const int fromMonthSpinner = 2131624193;
+			
 			// aapt resource value: 0x7f0e0045
 			public const int fromYear = 2131624005;
 			
 			// aapt resource value: 0x7f0e0071
 			public const int germaFrame = 2131624049;
+			
+			// aapt resource value: 0x7f0e0102
+			public const int germa_frame = 2131624194;
+			
+			// aapt resource value: 0x7f0e0103
+			public const int germa_wife = 2131624195;
+			
+			// aapt resource value: 0x7f0e0104
+			public const int gmaps_button = 2131624196;
 			
 			// aapt resource value: 0x7f0e00b0
 			public const int gradient = 2131624112;
@@ -834,6 +1098,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0078
 			public const int grandpa_parents = 2131624056;
 			
+			// aapt resource value: 0x7f0e0105
+			public const int gridView = 2131624197;
+			
 			// aapt resource value: 0x7f0e00ad
 			public const int gv = 2131624109;
 			
@@ -845,6 +1112,24 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e006c
 			public const int hintPic = 2131624044;
+			
+			// aapt resource value: 0x7f0e0106
+			public const int hintWindow = 2131624198;
+			
+			// aapt resource value: 0x7f0e0107
+			public const int hint_frame = 2131624199;
+			
+			// aapt resource value: 0x7f0e0108
+			public const int hint_got_it_button = 2131624200;
+			
+			// aapt resource value: 0x7f0e0109
+			public const int home_loading_holder = 2131624201;
+			
+			// aapt resource value: 0x7f0e010a
+			public const int home_pager_childs = 2131624202;
+			
+			// aapt resource value: 0x7f0e010b
+			public const int home_scroll = 2131624203;
 			
 			// aapt resource value: 0x7f0e0055
 			public const int hsv_1 = 2131624021;
@@ -881,6 +1166,15 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e008c
 			public const int imageView2 = 2131624076;
+			
+			// aapt resource value: 0x7f0e010c
+			public const int imgbtn_rotate = 2131624204;
+			
+			// aapt resource value: 0x7f0e010d
+			public const int imgbtn_share = 2131624205;
+			
+			// aapt resource value: 0x7f0e010e
+			public const int imgstttext = 2131624206;
 			
 			// aapt resource value: 0x7f0e00a8
 			public const int isAlive = 2131624104;
@@ -933,6 +1227,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0087
 			public const int iv_48 = 2131624071;
 			
+			// aapt resource value: 0x7f0e010f
+			public const int langList = 2131624207;
+			
 			// aapt resource value: 0x7f0e00a2
 			public const int lastName = 2131624098;
 			
@@ -947,6 +1244,9 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e0036
 			public const int linearLayout3 = 2131623990;
+			
+			// aapt resource value: 0x7f0e0110
+			public const int listViewItems = 2131624208;
 			
 			// aapt resource value: 0x7f0e0056
 			public const int ll_1 = 2131624022;
@@ -972,6 +1272,12 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0013
 			public const int loadingPanel = 2131623955;
 			
+			// aapt resource value: 0x7f0e0111
+			public const int loading_window = 2131624209;
+			
+			// aapt resource value: 0x7f0e0112
+			public const int main_scroll = 2131624210;
+			
 			// aapt resource value: 0x7f0e0028
 			public const int makeAvaLayout = 2131623976;
 			
@@ -990,6 +1296,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e00bd
 			public const int menu_contact = 2131624125;
 			
+			// aapt resource value: 0x7f0e0113
+			public const int menu_del = 2131624211;
+			
 			// aapt resource value: 0x7f0e00b4
 			public const int menu_delete = 2131624116;
 			
@@ -1001,6 +1310,9 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e00b3
 			public const int menu_edit = 2131624115;
+			
+			// aapt resource value: 0x7f0e0114
+			public const int menu_editDB = 2131624212;
 			
 			// aapt resource value: 0x7f0e00b9
 			public const int menu_geshwister = 2131624121;
@@ -1083,6 +1395,9 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0091
 			public const int oplayout = 2131624081;
 			
+			// aapt resource value: 0x7f0e0115
+			public const int pager = 2131624213;
+			
 			// aapt resource value: 0x7f0e0092
 			public const int pagerContainer = 2131624082;
 			
@@ -1091,6 +1406,12 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e009b
 			public const int personDetails = 2131624091;
+			
+			// aapt resource value: 0x7f0e0116
+			public const int person_avatar = 2131624214;
+			
+			// aapt resource value: 0x7f0e0117
+			public const int photoPagerCont = 2131624215;
 			
 			// aapt resource value: 0x7f0e0089
 			public const int progress = 2131624073;
@@ -1113,11 +1434,26 @@ namespace Drevo
 			// aapt resource value: 0x7f0e00ae
 			public const int rate = 2131624110;
 			
+			// aapt resource value: 0x7f0e0118
+			public const int rate_app = 2131624216;
+			
+			// aapt resource value: 0x7f0e0119
+			public const int rbHusband = 2131624217;
+			
+			// aapt resource value: 0x7f0e011a
+			public const int rbN = 2131624218;
+			
+			// aapt resource value: 0x7f0e011b
+			public const int rbWife = 2131624219;
+			
 			// aapt resource value: 0x7f0e00af
 			public const int recommend = 2131624111;
 			
 			// aapt resource value: 0x7f0e0003
 			public const int satellite = 2131623939;
+			
+			// aapt resource value: 0x7f0e011c
+			public const int scribble_gesture = 2131624220;
 			
 			// aapt resource value: 0x7f0e0053
 			public const int scroll = 2131624019;
@@ -1125,8 +1461,23 @@ namespace Drevo
 			// aapt resource value: 0x7f0e000a
 			public const int scrollView1 = 2131623946;
 			
+			// aapt resource value: 0x7f0e011d
+			public const int scrollview = 2131624221;
+			
 			// aapt resource value: 0x7f0e0027
 			public const int secondNameEdit = 2131623975;
+			
+			// aapt resource value: 0x7f0e011e
+			public const int send_event_action = 2131624222;
+			
+			// aapt resource value: 0x7f0e011f
+			public const int share_app = 2131624223;
+			
+			// aapt resource value: 0x7f0e0120
+			public const int simpleDateDay = 2131624224;
+			
+			// aapt resource value: 0x7f0e0121
+			public const int simpleDateYear = 2131624225;
 			
 			// aapt resource value: 0x7f0e0019
 			public const int sis = 2131623961;
@@ -1136,6 +1487,15 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e00ab
 			public const int splashImage = 2131624107;
+			
+			// aapt resource value: 0x7f0e0122
+			public const int spouse_ok = 2131624226;
+			
+			// aapt resource value: 0x7f0e0123
+			public const int spouse_relationship = 2131624227;
+			
+			// aapt resource value: 0x7f0e0124
+			public const int subtitleImageView = 2131624228;
 			
 			// aapt resource value: 0x7f0e00a3
 			public const int tableLayout1 = 2131624099;
@@ -1151,6 +1511,12 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e0004
 			public const int terrain = 2131623940;
+			
+			// aapt resource value: 0x7f0e0125
+			public const int textNoteEdit = 2131624229;
+			
+			// aapt resource value: 0x7f0e0126
+			public const int textNoteShow = 2131624230;
 			
 			// aapt resource value: 0x7f0e000c
 			public const int textView1 = 2131623948;
@@ -1173,14 +1539,29 @@ namespace Drevo
 			// aapt resource value: 0x7f0e0046
 			public const int toBlock = 2131624006;
 			
+			// aapt resource value: 0x7f0e0127
+			public const int toDateBlock = 2131624231;
+			
+			// aapt resource value: 0x7f0e0128
+			public const int toDateDay = 2131624232;
+			
+			// aapt resource value: 0x7f0e0129
+			public const int toDateYear = 2131624233;
+			
 			// aapt resource value: 0x7f0e0048
 			public const int toDay = 2131624008;
 			
 			// aapt resource value: 0x7f0e0049
 			public const int toMonth = 2131624009;
 			
+			// aapt resource value: 0x7f0e012a
+			public const int toMonthSpinner = 2131624234;
+			
 			// aapt resource value: 0x7f0e004a
 			public const int toYear = 2131624010;
+			
+			// aapt resource value: 0x7f0e012b
+			public const int upperTabLayout = 2131624235;
 			
 			// aapt resource value: 0x7f0e002a
 			public const int useCameraButton = 2131623978;
@@ -1199,6 +1580,9 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f0e006f
 			public const int viewsContainer = 2131624047;
+			
+			// aapt resource value: 0x7f0e012c
+			public const int views_container = 2131624236;
 			
 			static Id()
 			{
@@ -1238,11 +1622,32 @@ namespace Drevo
 			// aapt resource value: 0x7f030001
 			public const int ab_title2 = 2130903041;
 			
+			// aapt resource value: 0x7f030014
+			public const int ABCustomTitle = 2130903060;
+			
+			// aapt resource value: 0x7f030015
+			public const int ABTitle = 2130903061;
+			
+			// aapt resource value: 0x7f030016
+			public const int ABTitleRoot = 2130903062;
+			
+			// aapt resource value: 0x7f030017
+			public const int actionbar_view = 2130903063;
+			
+			// aapt resource value: 0x7f030018
+			public const int BrudersSchweister = 2130903064;
+			
+			// aapt resource value: 0x7f030019
+			public const int Children_Count = 2130903065;
+			
 			// aapt resource value: 0x7f030002
 			public const int Config = 2130903042;
 			
 			// aapt resource value: 0x7f030003
 			public const int DialogChildCount = 2130903043;
+			
+			// aapt resource value: 0x7f03001a
+			public const int DialogEventLayout = 2130903066;
 			
 			// aapt resource value: 0x7f030004
 			public const int DialogGeshwister = 2130903044;
@@ -1250,11 +1655,23 @@ namespace Drevo
 			// aapt resource value: 0x7f030005
 			public const int DialogSpouse = 2130903045;
 			
+			// aapt resource value: 0x7f03001b
+			public const int edit_dialog = 2130903067;
+			
 			// aapt resource value: 0x7f030006
 			public const int editDialog = 2130903046;
 			
 			// aapt resource value: 0x7f030007
 			public const int eventDialogFragment = 2130903047;
+			
+			// aapt resource value: 0x7f03001c
+			public const int events_viewpager = 2130903068;
+			
+			// aapt resource value: 0x7f03001d
+			public const int frame_person = 2130903069;
+			
+			// aapt resource value: 0x7f03001e
+			public const int frgmnt_list = 2130903070;
 			
 			// aapt resource value: 0x7f030008
 			public const int Geshwister = 2130903048;
@@ -1268,6 +1685,9 @@ namespace Drevo
 			// aapt resource value: 0x7f03000b
 			public const int Map = 2130903051;
 			
+			// aapt resource value: 0x7f03001f
+			public const int OnePersonEventFragment = 2130903071;
+			
 			// aapt resource value: 0x7f03000c
 			public const int OperateEventFragment = 2130903052;
 			
@@ -1280,8 +1700,17 @@ namespace Drevo
 			// aapt resource value: 0x7f03000f
 			public const int PersonDetails = 2130903055;
 			
+			// aapt resource value: 0x7f030020
+			public const int pick_geshwister_gender = 2130903072;
+			
+			// aapt resource value: 0x7f030021
+			public const int ScrollView = 2130903073;
+			
 			// aapt resource value: 0x7f030010
 			public const int Splash = 2130903056;
+			
+			// aapt resource value: 0x7f030022
+			public const int Spouse = 2130903074;
 			
 			// aapt resource value: 0x7f030011
 			public const int TabEvent = 2130903057;
@@ -1289,8 +1718,14 @@ namespace Drevo
 			// aapt resource value: 0x7f030012
 			public const int TabGalery = 2130903058;
 			
+			// aapt resource value: 0x7f030023
+			public const int TabPersonEvent = 2130903075;
+			
 			// aapt resource value: 0x7f030013
 			public const int Thanks = 2130903059;
+			
+			// aapt resource value: 0x7f030024
+			public const int Thanks_dialog = 2130903076;
 			
 			static Layout()
 			{
@@ -1305,6 +1740,15 @@ namespace Drevo
 		public class Menu
 		{
 			
+			// aapt resource value: 0x7f0d0006
+			public const int activity_operate_event_menu = 2131558406;
+			
+			// aapt resource value: 0x7f0d0007
+			public const int ActivityMenu = 2131558407;
+			
+			// aapt resource value: 0x7f0d0008
+			public const int delete_image_menu = 2131558408;
+			
 			// aapt resource value: 0x7f0d0000
 			public const int event_menu = 2131558400;
 			
@@ -1314,11 +1758,17 @@ namespace Drevo
 			// aapt resource value: 0x7f0d0002
 			public const int googlemaps_menu = 2131558402;
 			
+			// aapt resource value: 0x7f0d0009
+			public const int Home = 2131558409;
+			
 			// aapt resource value: 0x7f0d0003
 			public const int home_menu = 2131558403;
 			
 			// aapt resource value: 0x7f0d0004
 			public const int main_menu = 2131558404;
+			
+			// aapt resource value: 0x7f0d000a
+			public const int Maps = 2131558410;
 			
 			// aapt resource value: 0x7f0d0005
 			public const int showPopup_menu = 2131558405;
@@ -1347,6 +1797,12 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f060048
 			public const int AddSibling = 2131099720;
+			
+			// aapt resource value: 0x7f0600a8
+			public const int Add_event = 2131099816;
+			
+			// aapt resource value: 0x7f0600a9
+			public const int AddressBirth = 2131099817;
 			
 			// aapt resource value: 0x7f060042
 			public const int Alive = 2131099714;
@@ -1386,6 +1842,9 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f060064
 			public const int ClearDeath = 2131099748;
+			
+			// aapt resource value: 0x7f0600aa
+			public const int ClearPlace = 2131099818;
 			
 			// aapt resource value: 0x7f060078
 			public const int Config = 2131099768;
@@ -1447,6 +1906,9 @@ namespace Drevo
 			// aapt resource value: 0x7f060075
 			public const int Donate = 2131099765;
 			
+			// aapt resource value: 0x7f0600ab
+			public const int ERR_EDIT_FIRST = 2131099819;
+			
 			// aapt resource value: 0x7f06008a
 			public const int EditEvent = 2131099786;
 			
@@ -1485,6 +1947,9 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f06004f
 			public const int Failed = 2131099727;
+			
+			// aapt resource value: 0x7f0600ac
+			public const int FailedParseDateFromString = 2131099820;
 			
 			// aapt resource value: 0x7f060069
 			public const int FirstName = 2131099753;
@@ -1588,6 +2053,12 @@ namespace Drevo
 			// aapt resource value: 0x7f06002c
 			public const int Menu_search = 2131099692;
 			
+			// aapt resource value: 0x7f0600ad
+			public const int MessageOperWasSuccessfull = 2131099821;
+			
+			// aapt resource value: 0x7f0600ae
+			public const int MessageOperWasntSuccessfull = 2131099822;
+			
 			// aapt resource value: 0x7f060088
 			public const int Month = 2131099784;
 			
@@ -1615,11 +2086,17 @@ namespace Drevo
 			// aapt resource value: 0x7f060051
 			public const int OK = 2131099729;
 			
+			// aapt resource value: 0x7f0600af
+			public const int OperateCounterString = 2131099823;
+			
 			// aapt resource value: 0x7f060040
 			public const int OperateEventScreen = 2131099712;
 			
 			// aapt resource value: 0x7f06003f
 			public const int OperatePhotoScreen = 2131099711;
+			
+			// aapt resource value: 0x7f0600b0
+			public const int OperatelongTextHere = 2131099824;
 			
 			// aapt resource value: 0x7f060095
 			public const int Pa = 2131099797;
@@ -1635,6 +2112,9 @@ namespace Drevo
 			
 			// aapt resource value: 0x7f060091
 			public const int Place = 2131099793;
+			
+			// aapt resource value: 0x7f0600b1
+			public const int RateApp = 2131099825;
 			
 			// aapt resource value: 0x7f06004d
 			public const int Recommend = 2131099725;
@@ -1684,6 +2164,12 @@ namespace Drevo
 			// aapt resource value: 0x7f060039
 			public const int ShareStoryAbout = 2131099705;
 			
+			// aapt resource value: 0x7f0600b2
+			public const int ShareText = 2131099826;
+			
+			// aapt resource value: 0x7f0600b3
+			public const int ShowMarker = 2131099827;
+			
 			// aapt resource value: 0x7f06004a
 			public const int Sister = 2131099722;
 			
@@ -1732,11 +2218,23 @@ namespace Drevo
 			// aapt resource value: 0x7f060052
 			public const int Yes = 2131099730;
 			
+			// aapt resource value: 0x7f0600b4
+			public const int add_person_first_message = 2131099828;
+			
+			// aapt resource value: 0x7f0600b5
+			public const int app_name = 2131099829;
+			
 			// aapt resource value: 0x7f060001
 			public const int auth_google_play_services_client_facebook_display_name = 2131099649;
 			
 			// aapt resource value: 0x7f060000
 			public const int auth_google_play_services_client_google_display_name = 2131099648;
+			
+			// aapt resource value: 0x7f0600b6
+			public const int backupCaption = 2131099830;
+			
+			// aapt resource value: 0x7f0600b7
+			public const int cancel = 2131099831;
 			
 			// aapt resource value: 0x7f060004
 			public const int common_android_wear_notification_needs_update_text = 2131099652;
@@ -1834,11 +2332,113 @@ namespace Drevo
 			// aapt resource value: 0x7f060021
 			public const int common_signin_button_text_long = 2131099681;
 			
+			// aapt resource value: 0x7f0600b8
+			public const int contact_email_body = 2131099832;
+			
+			// aapt resource value: 0x7f0600b9
+			public const int contact_email_subj = 2131099833;
+			
+			// aapt resource value: 0x7f0600ba
+			public const int contact_email_title = 2131099834;
+			
+			// aapt resource value: 0x7f0600bb
+			public const int create_marker = 2131099835;
+			
+			// aapt resource value: 0x7f0600bc
+			public const int cropFail = 2131099836;
+			
+			// aapt resource value: 0x7f0600bd
+			public const int delete_event_confirm = 2131099837;
+			
+			// aapt resource value: 0x7f0600be
+			public const int event_dates_from_to = 2131099838;
+			
+			// aapt resource value: 0x7f0600bf
+			public const int event_share_dot = 2131099839;
+			
+			// aapt resource value: 0x7f0600c0
+			public const int event_share_footer = 2131099840;
+			
+			// aapt resource value: 0x7f0600c1
+			public const int event_share_template_title = 2131099841;
+			
+			// aapt resource value: 0x7f0600c2
+			public const int event_title_is_empty = 2131099842;
+			
+			// aapt resource value: 0x7f0600c3
+			public const int event_wrong_dates = 2131099843;
+			
+			// aapt resource value: 0x7f0600c4
+			public const int geshwister = 2131099844;
+			
+			// aapt resource value: 0x7f0600c5
+			public const int invalDates = 2131099845;
+			
+			// aapt resource value: 0x7f0600c6
+			public const int marker_name = 2131099846;
+			
+			// aapt resource value: 0x7f0600c7
+			public const int menuConfig = 2131099847;
+			
 			// aapt resource value: 0x7f060058
 			public const int menu_focus = 2131099736;
 			
+			// aapt resource value: 0x7f0600c8
+			public const int nameMarker = 2131099848;
+			
+			// aapt resource value: 0x7f0600c9
+			public const int no = 2131099849;
+			
+			// aapt resource value: 0x7f0600ca
+			public const int noBtn = 2131099850;
+			
+			// aapt resource value: 0x7f0600cb
+			public const int no_internet = 2131099851;
+			
+			// aapt resource value: 0x7f0600cc
+			public const int of = 2131099852;
+			
+			// aapt resource value: 0x7f0600cd
+			public const int pref_feedback_email = 2131099853;
+			
 			// aapt resource value: 0x7f060022
 			public const int pref_locale = 2131099682;
+			
+			// aapt resource value: 0x7f0600ce
+			public const int relgrandfather = 2131099854;
+			
+			// aapt resource value: 0x7f0600cf
+			public const int relgrandmother = 2131099855;
+			
+			// aapt resource value: 0x7f0600d0
+			public const int restoreCaption = 2131099856;
+			
+			// aapt resource value: 0x7f0600d1
+			public const int saveAs = 2131099857;
+			
+			// aapt resource value: 0x7f0600d2
+			public const int single_date = 2131099858;
+			
+			// aapt resource value: 0x7f0600d3
+			public const int tabEvents = 2131099859;
+			
+			// aapt resource value: 0x7f0600d4
+			public const int tabGalery = 2131099860;
+			
+			// aapt resource value: 0x7f0600d5
+			public const int tabPersonal = 2131099861;
+			
+			// aapt resource value: 0x7f0600d6
+			public const int thanks_choose_title = 2131099862;
+			
+			// aapt resource value: 0x7f0600d7
+			public const int txt_delap = 2131099863;
+			
+			// aapt resource value: 0x7f0600d8
+			public const int yes = 2131099864;
+			
+			// aapt resource value: 0x7f0600d9
+			public const int yesBtn = 2131099865;
 			
 			static String()
 			{

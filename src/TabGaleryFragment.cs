@@ -2,7 +2,6 @@ using Android.App;
 using System.Collections.Generic;
 using UniversalImageLoader.Core.Listener;
 using UniversalImageLoader.Core.Assist;
-using UniversalImageLoader.Core.Display;
 using UniversalImageLoader.Core;
 using Android.Widget;
 using System;

@@ -9,7 +9,6 @@ using Android.Content;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
 
-using Drevo.Helpers;
 
 namespace Drevo.Managers
 {

@@ -181,7 +181,7 @@ namespace Drevo.Managers
 		/// <param name="ac">Ac.</param>
 		/// <param name="id">Identifier.</param>
 		/// <param name="imageView">Image view.</param>
-		public static void LoadResAsyncImage(Context ac, int id, ImageView curImage, int anonOrPic)
+		public static void LoadResAsyncImage(Context ac, int id, ImageView curImage, int anonOrPic = 0)
 		{
 			var task = new BitmapWorkerTask (curImage, ac, anonOrPic, false);
 		
