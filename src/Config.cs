@@ -57,6 +57,7 @@ namespace Drevo
 			var adapter = ArrayAdapter.CreateFromResource(this, Resource.Array.LangArray, Android.Resource.Layout.SimpleSpinnerDropDownItem);
 			adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
 			langList.Adapter = adapter;
+			SetCurrentSpinnerPosition();
 
 			loadingPanel = FindViewById<RelativeLayout>(Resource.Id.loadingPanel);
 
@@ -150,6 +151,7 @@ namespace Drevo
 						{
 							try
 							{
+								Directory.CreateDirectory(Path.GetDirectoryName(target));
 								entry.ExtractToFile(target);
 							}
 							catch

@@ -515,13 +515,14 @@ namespace Drevo
                     var path = ph.PathCrop;
                     Drawable d = Drawable.CreateFromPath(path);
 
-                    // Only non-square images are rewritten. A region starting at half the width,
-                    // with a side of twice the height, is cut from the bitmap. The original file
-                    // is deleted and replaced with a JPEG at quality 100 at the same path.
+                    // Only non-square images are rewritten. The centred square, with a side of the
+                    // shorter edge, is cut from the bitmap. The original file is deleted and
+                    // replaced with a JPEG at quality 100 at the same path.
                     if (d.IntrinsicWidth != d.IntrinsicHeight)
                     {
+                        int side = Math.Min(d.IntrinsicWidth, d.IntrinsicHeight);
                         Bitmap bm = Bitmap.CreateBitmap(((BitmapDrawable)d).Bitmap,
-                    d.IntrinsicWidth / 2, 0, d.IntrinsicHeight * 2, d.IntrinsicHeight * 2);
+                    (d.IntrinsicWidth - side) / 2, (d.IntrinsicHeight - side) / 2, side, side);
 
 
                         System.IO.File.Delete(path);

@@ -310,7 +310,7 @@ namespace Drevo
             DrevoApp app = (DrevoApp)this.ApplicationContext;
             app.RemoveBitmapFromMemoryCache(resourceIDabstr);
             app.RemoveBitmapFromMemoryCache(String.Format("iv_{0}", person.imageID.ToString()));
-            app.RemoveBitmapFromMemoryCache(Resource.Id.aqua.ToString());
+            app.RemoveBitmapFromMemoryCache(Resource.Id.germa_wife.ToString());
             app.RemoveBitmapFromMemoryCache(person.imageID.ToString());
         }
         

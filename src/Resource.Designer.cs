@@ -762,9 +762,6 @@ namespace Drevo
 			// aapt resource value: 0x7f0e00a7
 			public const int aliveSpace = 2131624103;
 			
-			// aapt resource value: 0x7f0e00d4
-			public const int aqua = 2131624148;
-			
 			// aapt resource value: 0x7f0e0010
 			public const int b1 = 2131623952;
 			

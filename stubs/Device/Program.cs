@@ -10,10 +10,8 @@ class Program
     static void Main(string[] args)
     {
         var phone = new Phone(Path.GetFullPath(args.Length > 0 ? args[0] : "device-data"), typeof(Drevo.DrevoApp).Assembly);
-        phone.Launch();
-        Console.Write(phone.Screen());
-        string line;
-        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        string line = "launch";
+        do
         {
             if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
@@ -27,5 +25,6 @@ class Program
                 Console.WriteLine(e.StackTrace?.Split('\n')[0]);
             }
         }
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit");
     }
 }

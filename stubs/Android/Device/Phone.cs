@@ -156,12 +156,22 @@ namespace Android.Device
             }
             catch (ProcessKilledException)
             {
-                stack.Clear();
-                pending.Clear();
-                waiting = null;
-                Popup = null;
-                ended = "(the app ended)";
+                End("(the app ended)");
             }
+            catch (Exception e)
+            {
+                End("(the app stopped: " + e.GetType().Name + ")");
+                throw;
+            }
+        }
+
+        void End(string how)
+        {
+            stack.Clear();
+            pending.Clear();
+            waiting = null;
+            Popup = null;
+            ended = how;
         }
 
         /// <summary>
@@ -389,7 +399,7 @@ namespace Android.Device
                     dialog.Fragment?.Cancel();
                     dialog.Dismiss();
                 }
-                else Top.OnBackPressed();
+                else Top?.OnBackPressed();
             });
         }
 
