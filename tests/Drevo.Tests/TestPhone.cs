@@ -32,6 +32,19 @@ namespace Drevo.Tests
         }
 
         /// <summary>
+        /// A picture file of the given size (a JPEG, or a PNG for a .png name) outside the app.
+        /// </summary>
+        public static string Picture(string name, int width, int height)
+        {
+            var path = Path.Combine(Root, "pictures", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var bitmap = Android.Graphics.Bitmap.CreateBitmap(width, height, Android.Graphics.Bitmap.Config.Argb8888);
+            using (var file = File.Create(path))
+                bitmap.Compress(name.EndsWith(".png") ? Android.Graphics.Bitmap.CompressFormat.Png : Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, file);
+            return path;
+        }
+
+        /// <summary>
         /// The app started, past the first launch's hint.
         /// </summary>
         public static Phone Started()
