@@ -116,6 +116,7 @@ namespace Drevo
         {
             EventFragment evFragm = (EventFragment)SupportFragmentManager.FindFragmentByTag("android:switcher:" + Resource.Id.pager + ":" + mViewPager.CurrentItem);
             evFragm.UpdateData();
+            PreferenceManager.GetDefaultSharedPreferences(this).Edit().PutInt("refresh_events", 1).Apply();
         }
 
         /// <summary>
@@ -135,7 +136,7 @@ namespace Drevo
             get
             {
                 var evList = getEvents();
-                Event ev = evList[Position];
+                Event ev = evList[mViewPager.CurrentItem];
 
                 string word = ActivityHelper.GetMyWord(this, person.ID);
 
