@@ -575,13 +575,22 @@ namespace Android.Device
             if (!activity.Fragments.Contains(this)) activity.Fragments.Add(this);
         }
 
+        bool created;
+
         internal void CreateView(ViewGroup container)
         {
-            OnCreate(null);
+            if (!created) OnCreate(null);
+            created = true;
             if (ShownDialog == null) ShownDialog = CreateDialog();
             View = OnCreateView(HostActivity.LayoutInflater, container, null);
             if (View != null) OnViewCreated(View, null);
             OnActivityCreated(null);
+        }
+
+        internal void DestroyView(ViewGroup container)
+        {
+            container.RemoveView(View);
+            View = null;
         }
 
         internal void ShowDialog(Android.App.Activity activity, string tag)

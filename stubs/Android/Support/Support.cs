@@ -79,21 +79,20 @@ namespace Android.Support.V4.App
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
             string tag = "android:switcher:" + container.Id + ":" + position;
-            var fragment = fm.FindFragmentByTag(tag);
-            if (fragment == null)
-            {
-                fragment = GetItem(position);
-                fragment.Attach(fm.Activity, tag);
-                fragment.CreateView(container);
-                if (fm.Activity.Resumed) fragment.OnResume();
-            }
-            if (fragment.View != null && fragment.View.Parent == null) container.AddView(fragment.View);
+            var fragment = fm.FindFragmentByTag(tag) ?? GetItem(position);
+            fragment.Attach(fm.Activity, tag);
+            fragment.CreateView(container);
+            if (fragment.View != null) container.AddView(fragment.View);
+            if (fm.Activity.Resumed) fragment.OnResume();
             return fragment;
         }
 
+        /// <summary>
+        /// Detaches the page: its view goes, the fragment stays in the fragment manager.
+        /// </summary>
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
         {
-            container.RemoveView(((Fragment)@object).View);
+            ((Fragment)@object).DestroyView(container);
         }
 
         public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object)
@@ -124,12 +123,13 @@ namespace Android.Support.V4.View
     }
 
     /// <summary>
-    /// Builds every page of its adapter at once; the current one is what a swipe changed.
+    /// Holds the pages around the current one, as a pager does: those that fill the screen from
+    /// it, and one more on each side; the others are destroyed, and built again when near.
     /// </summary>
     public class ViewPager : ViewGroup
     {
         PagerAdapter adapter;
-        readonly List<Java.Lang.Object> pages = new List<Java.Lang.Object>();
+        Java.Lang.Object[] pages = new Java.Lang.Object[0];
 
         public ViewPager(Context context) : base(context) { }
 
@@ -146,33 +146,53 @@ namespace Android.Support.V4.View
             get { return adapter; }
             set
             {
-                for (int i = 0; i < pages.Count; i++) adapter.DestroyItem(this, i, pages[i]);
-                pages.Clear();
+                for (int i = 0; i < pages.Length; i++)
+                    if (pages[i] != null) adapter.DestroyItem(this, i, pages[i]);
                 adapter = value;
+                pages = new Java.Lang.Object[adapter == null ? 0 : adapter.Count];
                 CurrentItem = 0;
-                for (int i = 0; adapter != null && i < adapter.Count; i++) pages.Add(adapter.InstantiateItem(this, i));
+                Populate();
+            }
+        }
+
+        void Populate()
+        {
+            if (pages.Length == 0) return;
+            float width = adapter.GetPageWidth(CurrentItem), needed = 2f - width;
+            int last = CurrentItem;
+            while (last + 1 < pages.Length && (last + 1 <= CurrentItem + 1 || width < needed)) width += adapter.GetPageWidth(++last);
+            for (int i = 0; i < pages.Length; i++)
+            {
+                bool near = i >= CurrentItem - 1 && i <= last;
+                if (near && pages[i] == null) pages[i] = adapter.InstantiateItem(this, i);
+                if (!near && pages[i] != null)
+                {
+                    adapter.DestroyItem(this, i, pages[i]);
+                    pages[i] = null;
+                }
             }
         }
 
         public void SetCurrentItem(int item, bool smoothScroll)
         {
-            item = Math.Max(0, Math.Min(item, pages.Count - 1));
+            item = Math.Max(0, Math.Min(item, pages.Length - 1));
             if (item == CurrentItem) return;
             CurrentItem = item;
+            Populate();
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
 
         internal Android.Views.View PageView(int position)
         {
-            return Children.FirstOrDefault(v => adapter.IsViewFromObject(v, pages[position]));
+            return pages[position] == null ? null : Children.FirstOrDefault(v => adapter.IsViewFromObject(v, pages[position]));
         }
 
         internal override IEnumerable<Android.Views.View> Shown
         {
-            get { return Enumerable.Range(0, pages.Count).Select(i => PageView((i + CurrentItem) % pages.Count)).Where(v => v != null); }
+            get { return Enumerable.Range(0, pages.Length).Select(i => PageView((i + CurrentItem) % pages.Length)).Where(v => v != null); }
         }
 
-        internal override string Describe() { return pages.Count == 0 ? "" : "page " + (CurrentItem + 1) + " of " + pages.Count; }
+        internal override string Describe() { return pages.Length == 0 ? "" : "page " + (CurrentItem + 1) + " of " + pages.Length; }
 
         public class PageSelectedEventArgs : EventArgs
         {
