@@ -186,7 +186,7 @@ namespace Android.Device
                 var top = Top;
                 if (top == null || waiting != null) break;
                 if (!top.Resumed) top.PerformResume();
-                else if (top.OptionsMenu == null) { var menu = top.Menu; }
+                else if (top.OptionsMenu == null) top.BuildMenu();
                 else if (pending.Count == 0) break;
             }
             var screen = Top;
@@ -376,7 +376,7 @@ namespace Android.Device
                     popup.Click(popup.Menu.Items.First(i => IdName(new View(Top) { Id = i.ItemId }) == name));
                 }
                 else if (name == "home") Top.SelectMenuItem(new MenuItem { ItemId = Android.Resource.Id.Home });
-                else Top.SelectMenuItem(((Menu)Top.Menu).Items.First(i => i.IsVisible && IdName(new View(Top) { Id = i.ItemId }) == name));
+                else Top.SelectMenuItem(Top.Menu.Items.First(i => i.IsVisible && IdName(new View(Top) { Id = i.ItemId }) == name));
             });
         }
 
@@ -425,7 +425,8 @@ namespace Android.Device
         {
             Act(() =>
             {
-                var searchable = XDocument.Load(System.IO.Path.Combine(ResourceDir, "xml", Name(Searchable.GetCustomAttribute<MetaDataAttribute>().Resource.Substring(5) is var n ? Ids["xml/" + n] : 0, "xml") + ".xml")).Root;
+                var xml = Searchable.GetCustomAttribute<MetaDataAttribute>().Resource.Substring("@xml/".Length);
+                var searchable = XDocument.Load(System.IO.Path.Combine(ResourceDir, "xml", xml + ".xml")).Root;
                 var authority = (string)searchable.Attribute(XName.Get("searchSuggestAuthority", "http://schemas.android.com/apk/res/android"));
                 var cursor = Query(Android.Net.Uri.Parse("content://" + authority + "/search_suggest_query"), null, " ?", new[] { query }, null);
                 suggestions = new List<string[]>();
@@ -449,8 +450,13 @@ namespace Android.Device
         /// </summary>
         public void SetPreference(string key, string value)
         {
-            var old = Preferences[key];
-            Preferences[key] = old is string || !(int.TryParse(value, out var i) || bool.TryParse(value, out var _)) ? value : int.TryParse(value, out i) ? (object)i : bool.Parse(value);
+            object typed = value;
+            if (!(Preferences[key] is string))
+            {
+                if (int.TryParse(value, out var number)) typed = number;
+                else if (bool.TryParse(value, out var flag)) typed = flag;
+            }
+            Preferences[key] = typed;
         }
 
         string PathOf(Android.Net.Uri uri) { return uri.Scheme == "file" ? uri.Path : media[int.Parse(uri.Path.Split('/').Last())]; }
@@ -533,7 +539,7 @@ namespace Android.Device
                     if (bar.ShowTitle && bar.Title != null) screen.AppendLine("title: " + bar.Title);
                     if (bar.CustomView != null) Print(screen, bar.CustomView, "bar: ");
                     if (bar.Tabs.Count > 0) screen.AppendLine("tabs: " + string.Join(" | ", bar.Tabs.Select((t, i) => i == bar.SelectedNavigationIndex ? "[" + t.Text.Trim() + "]" : t.Text.Trim())));
-                    var items = ((Menu)top.Menu).Items.Where(i => i.IsVisible).ToList();
+                    var items = top.Menu.Items.Where(i => i.IsVisible).ToList();
                     if (items.Count > 0) screen.AppendLine("menu: " + string.Join(", ", items.Select(i => IdName(new View(top) { Id = i.ItemId }) + " \"" + i.Title + "\"" + (i.IsCheckable ? (i.IsChecked ? " [x]" : " [ ]") : ""))));
                 }
                 Print(screen, top.Content, "");
@@ -579,9 +585,10 @@ namespace Android.Device
                 case "back": Back(); break;
                 case "search": Search(Rest()); break;
                 case "suggest":
-                    int n;
-                    var pick = int.TryParse(Rest().Split(' ').Last(), out n) && Rest().Contains(' ');
-                    Suggest(pick ? Rest().Substring(0, Rest().LastIndexOf(' ')) : Rest(), pick ? n : (int?)null);
+                    var text = Rest();
+                    int space = text.LastIndexOf(' ');
+                    if (space > 0 && int.TryParse(text.Substring(space + 1), out var choice)) Suggest(text.Substring(0, space), choice);
+                    else Suggest(text);
                     break;
                 case "answer": Answer(Arg(1)); break;
                 case "map": LongPressMap(double.Parse(Arg(1), System.Globalization.CultureInfo.InvariantCulture), double.Parse(Arg(2), System.Globalization.CultureInfo.InvariantCulture)); break;

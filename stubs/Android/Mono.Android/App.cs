@@ -216,17 +216,13 @@ namespace Android.App
 
         internal void DeliverResult(int requestCode, Result resultCode, Intent data) { OnActivityResult(requestCode, resultCode, data); }
 
-        internal IMenu Menu
+        internal Menu Menu { get { return OptionsMenu ?? BuildMenu(); } }
+
+        internal Menu BuildMenu()
         {
-            get
-            {
-                if (OptionsMenu == null)
-                {
-                    OptionsMenu = new Menu();
-                    if (!OnCreateOptionsMenu(OptionsMenu)) OptionsMenu.Items.Clear();
-                }
-                return OptionsMenu;
-            }
+            OptionsMenu = new Menu();
+            if (!OnCreateOptionsMenu(OptionsMenu)) OptionsMenu.Items.Clear();
+            return OptionsMenu;
         }
 
         internal void SelectMenuItem(IMenuItem item)

@@ -284,7 +284,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
@@ -334,8 +333,6 @@ namespace Android.Views
         internal MotionEvent(Action deliver) { this.deliver = deliver; }
 
         public MotionEventActions Action { get { return MotionEventActions.Up; } }
-
-        public float RawX { get { return 0; } }
 
         public float RawY { get { return 0; } }
 
