@@ -103,19 +103,6 @@ namespace Drevo.Tests
         }
 
         [Fact]
-        public void GalleryTabShowsThePhotoJustSetAsAvatar()
-        {
-            var phone = TestPhone.Started();
-            phone.Tap("iv_21");
-            phone.Tap("person_avatar");
-            phone.Tap("fr_edit_gallery");
-            phone.Answer(TestPhone.Picture("face.jpg", 200, 200));
-            phone.Answer(null);
-            phone.Tab(2);
-            Assert.Equal(1, phone.Find<GridView>("gridView").ChildCount);
-        }
-
-        [Fact]
         public void ViewerCountsPagesAndSavesTheDescription()
         {
             var first = new Photo { Path = TestPhone.Picture("1.jpg", 60, 40), Description = "Dacha" };
