@@ -300,7 +300,7 @@ namespace Android.Device
         {
             yield return view;
             if (view is ViewGroup group)
-                foreach (var child in group.Shown.Concat(group.Children).Distinct().ToList())
+                foreach (var child in group.Ordered)
                     foreach (var v in Walk(child)) yield return v;
         }
 

@@ -592,7 +592,6 @@ namespace Android.Device
         internal void ShowDialog(Android.App.Activity activity, string tag)
         {
             Attach(activity, tag);
-            HostActivity = activity;
             CreateView(null);
             if (View != null) ShownDialog.SetContentView(View);
             ShownDialog.Fragment = this;

@@ -250,13 +250,18 @@ namespace Android.Views
         internal override IEnumerable<View> Shown { get { return children; } }
 
         /// <summary>
+        /// The children, those shown first (a pager's current page).
+        /// </summary>
+        internal IEnumerable<View> Ordered { get { return Shown.Concat(children).Distinct().ToList(); } }
+
+        /// <summary>
         /// The layout params this kind of group gives its children.
         /// </summary>
         internal virtual LayoutParams NewLayoutParams(int width, int height) { return new MarginLayoutParams(width, height); }
 
         public override View FindViewById(int id)
         {
-            return base.FindViewById(id) ?? Shown.Concat(children).Select(c => c.FindViewById(id)).FirstOrDefault(v => v != null);
+            return base.FindViewById(id) ?? Ordered.Select(c => c.FindViewById(id)).FirstOrDefault(v => v != null);
         }
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
