@@ -24,7 +24,12 @@ namespace Drevo.Managers
 
 		public static string DrevoPicStorage
 		{
-			get { return DrevoStorage + "Pictures/"; }
+			get
+			{
+				string dir = DrevoStorage + "Pictures/";
+				CheckPathExists(dir);
+				return dir;
+			}
 		}
 
 		public static string DrevoDatabaseBackup

@@ -87,17 +87,24 @@ namespace Drevo.Tests
         }
 
         [Fact]
-        public void FailedBackupOrRestoreKeepsTheData()
+        public void BackupWithoutPhotosIsDone()
         {
             var phone = TestPhone.Started();
             PersonManager.SavePerson(new Person { imageID = 21, FirstName = "Ivan" });
             phone.Menu("action_settings");
             phone.Tap("buttonBackup");
             phone.Button("positive");
-            Assert.Equal("Failed", phone.Toasts.Last());
-            Assert.False(File.Exists(FileManager.DrevoDatabaseBackup));
+            Assert.Equal("Done", phone.Toasts.Last());
+            Assert.True(File.Exists(FileManager.DrevoDatabaseBackup));
+        }
 
+        [Fact]
+        public void FailedRestoreKeepsTheData()
+        {
+            var phone = TestPhone.Started();
+            PersonManager.SavePerson(new Person { imageID = 21, FirstName = "Ivan" });
             AddPicture(21, "a.jpg");
+            phone.Menu("action_settings");
             phone.Tap("buttonRestore");
             phone.Button("positive");
             Assert.Null(phone.Top);
