@@ -89,11 +89,9 @@ public static class PlacesServer
     static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 5055;
-        HttpListener listener = Start(port);
+        Start(port);
         Console.WriteLine($"http://127.0.0.1:{port}/");
-        while (Console.ReadLine() is string line && line.Trim() != "quit")
-        {
-        }
-        listener.Stop();
+        // Serves until the process is stopped (Ctrl+C or a signal), with or without a terminal.
+        Thread.Sleep(Timeout.Infinite);
     }
 }

@@ -215,6 +215,7 @@ namespace Android.Device
 
         void Open(Intent intent, object from, int requestCode)
         {
+            suggestions = null;
             var attr = intent.Component.GetCustomAttribute<ActivityAttribute>();
             var top = Top;
             if (top != null && top.GetType() == intent.Component && !top.Finishing && attr?.LaunchMode == LaunchMode.SingleTop)
@@ -252,6 +253,7 @@ namespace Android.Device
                 if (!stack.Remove(activity)) return;
                 Popup = null;
                 SearchOpen = false;
+                suggestions = null;
                 if (activity.ResultTo != null) Deliver(activity.ResultTo, activity.RequestCode, activity.ResultCode, activity.ResultData);
             });
         }
@@ -359,38 +361,53 @@ namespace Android.Device
 
         public void SetNumber(string name, int value) { var v = (NumberPicker)Reachable(name); Act(() => v.Value = value); }
 
-        public void Row(string name, int row, bool longTap = false) { var v = (AdapterView)Reachable(name); Touch(() => v.ClickRow(row, longTap)); }
+        public void Row(string name, int row, bool longTap = false)
+        {
+            var v = (AdapterView)Reachable(name);
+            if (row < 0 || row >= v.Rows.Count) throw new ArgumentException("no row " + row);
+            Touch(() => v.ClickRow(row, longTap));
+        }
 
         public void Swipe(string name, int page) { var v = (ViewPager)Reachable(name); Touch(() => v.SetCurrentItem(page, true)); }
 
-        public void Tab(int index) { Act(() => Top.ActionBar.GetTabAt(index).Select()); }
+        public void Tab(int index)
+        {
+            var tab = Top?.ActionBar.Tabs.ElementAtOrDefault(index) ?? throw new ArgumentException("no tab " + index);
+            Act(() => tab.Select());
+        }
 
         public void Menu(string name)
         {
+            var popup = Popup;
+            var item = popup == null && name == "home" && Top != null ? new MenuItem { ItemId = Android.Resource.Id.Home }
+                : (popup?.Menu ?? Top?.Menu)?.Items.FirstOrDefault(i => (popup != null || i.IsVisible) && IdName(new View(Top) { Id = i.ItemId }) == name)
+                ?? throw new ArgumentException("no menu item " + name);
             Act(() =>
             {
-                if (Popup != null)
+                if (popup != null)
                 {
-                    var popup = Popup;
                     Popup = null;
-                    popup.Click(popup.Menu.Items.First(i => IdName(new View(Top) { Id = i.ItemId }) == name));
+                    popup.Click(item);
                 }
-                else if (name == "home") Top.SelectMenuItem(new MenuItem { ItemId = Android.Resource.Id.Home });
-                else Top.SelectMenuItem(Top.Menu.Items.First(i => i.IsVisible && IdName(new View(Top) { Id = i.ItemId }) == name));
+                else Top.SelectMenuItem(item);
             });
         }
 
         /// <summary>
         /// Presses a button of the dialog on top: "positive", "negative" or its text.
         /// </summary>
-        public void Button(string which) { Act(() => TopDialog.Click(which)); }
+        public void Button(string which) { Act((TopDialog ?? throw new ArgumentException("no dialog on the screen")).Click(which)); }
 
         public void Back()
         {
             Act(() =>
             {
                 if (Popup != null) Popup = null;
-                else if (SearchOpen) SearchOpen = false;
+                else if (SearchOpen || suggestions != null)
+                {
+                    SearchOpen = false;
+                    suggestions = null;
+                }
                 else if (waiting != null) Answer(null);
                 else if (TopDialog != null)
                 {
@@ -431,10 +448,13 @@ namespace Android.Device
                 var cursor = Query(Android.Net.Uri.Parse("content://" + authority + "/search_suggest_query"), null, " ?", new[] { query }, null);
                 suggestions = new List<string[]>();
                 while (cursor.MoveToNext()) suggestions.Add(new[] { cursor.GetString(cursor.GetColumnIndexOrThrow("suggest_text_1")), cursor.GetString(cursor.GetColumnIndexOrThrow("suggest_intent_extra_data")) });
-                if (choice == null) return;
+            });
+            if (choice == null) return;
+            var picked = suggestions?.ElementAtOrDefault(choice.Value) ?? throw new ArgumentException("no suggestion " + choice);
+            Act(() =>
+            {
                 SearchOpen = false;
-                var intent = new Intent(Application, Searchable).SetAction(Intent.ActionView).PutExtra("intent_extra_data_key", suggestions[choice.Value][1]);
-                suggestions = null;
+                var intent = new Intent(Application, Searchable).SetAction(Intent.ActionView).PutExtra("intent_extra_data_key", picked[1]);
                 StartActivity(intent, null, -1);
             });
         }

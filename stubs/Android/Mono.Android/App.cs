@@ -374,7 +374,10 @@ namespace Android.App
 
         internal virtual string Describe() { return ""; }
 
-        internal virtual void Click(string button) { throw new InvalidOperationException("no button " + button); }
+        /// <summary>
+        /// What a press on this button would do; an unknown button is refused before anything happens.
+        /// </summary>
+        internal virtual Action Click(string button) { throw new ArgumentException("no button " + button); }
     }
 
     public class AlertDialog : Dialog
@@ -391,12 +394,15 @@ namespace Android.App
                 + string.Join(" ", Buttons.Select(b => "[" + b.Key + ": " + b.Value.Key + "]"));
         }
 
-        internal override void Click(string button)
+        internal override Action Click(string button)
         {
             var b = Buttons.FirstOrDefault(x => x.Key == button || x.Value.Key == button);
-            if (b.Key == null) base.Click(button);
-            b.Value.Value?.Invoke(this, new DialogClickEventArgs(b.Key == "positive" ? -1 : b.Key == "negative" ? -2 : -3));
-            Dismiss();
+            if (b.Key == null) return base.Click(button);
+            return () =>
+            {
+                b.Value.Value?.Invoke(this, new DialogClickEventArgs(b.Key == "positive" ? -1 : b.Key == "negative" ? -2 : -3));
+                Dismiss();
+            };
         }
 
         public class Builder : Java.Lang.Object

@@ -425,7 +425,7 @@ namespace Android.Widget
 
         internal void ClickRow(int position, bool longClick)
         {
-            var row = position >= 0 && position < Rows.Count ? Rows[position] : throw new ArgumentException("no row " + position);
+            var row = Rows[position];
             if (longClick) ItemLongClick?.Invoke(this, new ItemLongClickEventArgs(position, row));
             else if (row.Clickable) ItemClick?.Invoke(this, new ItemClickEventArgs(position, row));
         }
