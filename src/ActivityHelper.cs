@@ -132,7 +132,7 @@ namespace Drevo
 				totalHeight += view.MeasuredHeight;
 			}
 			var ps = lv.LayoutParameters;
-			ps.Height = totalHeight + lv.DividerHeight * ((adapt.Count) - 1);
+			ps.Height = totalHeight + lv.DividerHeight * (i - 1);
 			lv.LayoutParameters = ps;
 			lv.RequestLayout();
 		}

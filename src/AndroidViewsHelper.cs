@@ -216,6 +216,16 @@ namespace Drevo
 						ev.Date = new DateTime();
 						ev.DateMask = 4;
 					}
+					else if (types == 4)
+					{
+						person.BirthDate = new DateTime();
+						person.BirthDateMask = 4;
+					}
+					else if (types == 5)
+					{
+						person.DeathDate = new DateTime();
+						person.DeathDateMask = 4;
+					}
 					return true;
 
 				default:

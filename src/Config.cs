@@ -124,17 +124,17 @@ namespace Drevo
 			
 		public bool RestoreDB()
 		{
-			// If storage Dir exists, reset it
-			if (Directory.Exists(FileManager.DrevoPicStorage))
-			{
-				Directory.Delete(FileManager.DrevoPicStorage, true);
-			}
-
 			try
 			{
 				// Restoring photos
 				using (ZipArchive archive = ZipFile.OpenRead(FileManager.DrevoStorage + photosBackup))
 				{
+					// The archive is open: if storage Dir exists, reset it
+					if (Directory.Exists(FileManager.DrevoPicStorage))
+					{
+						Directory.Delete(FileManager.DrevoPicStorage, true);
+					}
+
 					foreach (ZipArchiveEntry entry in archive.Entries)
 					{
 						var target = ResolveInStorage(entry.FullName);
@@ -299,6 +299,10 @@ namespace Drevo
 					Toast.MakeText(acc.BaseContext, acc.Resources.GetString(Resource.String.MessageOperWasntSuccessfull), ToastLength.Long).Show();
 				}
 				acc.enableTouches = true;
+				if (action == "restore")
+				{
+					Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
+				}
 			}
 
 			protected override Java.Lang.Object DoInBackground (params Java.Lang.Object[] @params)
@@ -310,7 +314,6 @@ namespace Drevo
 				else if (action == "restore")
 				{
 					rez = acc.RestoreDB();
-					Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
 				}
 				return (Java.Lang.Object)true;
 			}

@@ -49,10 +49,11 @@ namespace Drevo
         public static EditDialog newInstance(int elem_id, Person person, int saveType, int isMe)
         {
             EditDialog f = new EditDialog();
-            f.id_to_show = elem_id;
-            f.saveType = saveType;
             f.person = person;
-            f.isMe = isMe;
+            f.Arguments = new Bundle();
+            f.Arguments.PutInt("elem_id", elem_id);
+            f.Arguments.PutInt("saveType", saveType);
+            f.Arguments.PutInt("isMe", isMe);
             return f;
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -60,6 +61,11 @@ namespace Drevo
             base.OnCreateView(inflater, container, savedInstanceState);
             View v = inflater.Inflate(Resource.Layout.edit_dialog, container, false);
             parentActivity = (PersonDetailsScreen)Activity;
+            if (person == null)
+                person = parentActivity.person;
+            id_to_show = Arguments.GetInt("elem_id");
+            saveType = Arguments.GetInt("saveType");
+            isMe = Arguments.GetInt("isMe");
 
             firstName = v.FindViewById<EditText>(Resource.Id.fr_edit_firstName);
             lastName = v.FindViewById<EditText>(Resource.Id.fr_edit_lastName);

@@ -47,19 +47,18 @@ namespace Drevo
         private int person_id;
         private string frTag;
 
-        private static EventDialogFragment dialogue;
-
-        private EventDialogFragment()
+        public EventDialogFragment()
         {
 
         }
 
         public static EventDialogFragment newInstance(int person_id, string frTag, int eventID)
         {
-            dialogue = new EventDialogFragment();
-            dialogue.person_id = person_id;
-            dialogue.frTag = frTag;
-            dialogue.eventID = eventID;
+            var dialogue = new EventDialogFragment();
+            dialogue.Arguments = new Bundle();
+            dialogue.Arguments.PutInt("person_id", person_id);
+            dialogue.Arguments.PutString("frTag", frTag);
+            dialogue.Arguments.PutInt("eventID", eventID);
 
             return dialogue;
         }
@@ -72,6 +71,9 @@ namespace Drevo
             //нет заголовка. Можно использовать кастомный заголовок.
             Dialog.Window.RequestFeature(WindowFeatures.NoTitle);
             base.OnCreateView(inflater, container, savedInstanceState);
+            person_id = Arguments.GetInt("person_id");
+            frTag = Arguments.GetString("frTag");
+            eventID = Arguments.GetInt("eventID");
 
             View v = inflater.Inflate(Resource.Layout.DialogEventLayout, container, false);
 

@@ -24,7 +24,8 @@ namespace Drevo
 		public static EventFragment newInstance(Event ev)
 		{
 			var fragment = new EventFragment ();
-			fragment.curEvent = ev;
+			fragment.Arguments = new Bundle ();
+			fragment.Arguments.PutInt ("eventID", ev.ID);
   
 			return fragment;
 		}
@@ -32,6 +33,7 @@ namespace Drevo
 		public override void OnCreate (Bundle savedInstanceState)
 		{
 			base.OnCreate (savedInstanceState);
+			curEvent = EventManager.GetEvent (Arguments.GetInt ("eventID"));
 		}
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

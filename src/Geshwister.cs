@@ -265,15 +265,22 @@ namespace Drevo
         string tag;
         int gCount;
 
+        public DialogGeshwister()
+        {
+        }
+
         public DialogGeshwister(Context ac, string tag, int GCount)
         {
-            this.tag = tag;
-            this.ac = (Geshwister)ac;
-            this.gCount = GCount;
+            Arguments = new Bundle();
+            Arguments.PutString("tag", tag);
+            Arguments.PutInt("gCount", GCount);
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            ac = (Geshwister)Activity;
+            tag = Arguments.GetString("tag");
+            gCount = Arguments.GetInt("gCount");
             var builder = new AlertDialog.Builder(ac);
             LayoutInflater inflater = ac.LayoutInflater;
             View view = inflater.Inflate(Resource.Layout.pick_geshwister_gender, null);

@@ -198,12 +198,17 @@ namespace Drevo
 
             private HomeScreen ac;
 
+            public ChildrenCountDialog()
+            {
+            }
+
             public ChildrenCountDialog(HomeScreen ac)
             {
                 this.ac = ac;
             }
             public override Dialog OnCreateDialog(Bundle savedInstanceState)
             {
+                ac = (HomeScreen)Activity;
                 AlertDialog.Builder builder = new AlertDialog.Builder(this.Activity);
                 LayoutInflater inflater = this.Activity.LayoutInflater;
                 View v = inflater.Inflate(Resource.Layout.Children_Count, null);
@@ -238,6 +243,10 @@ namespace Drevo
         {
             private HomeScreen ac;
 
+            public DialogSpouse()
+            {
+            }
+
             public DialogSpouse(HomeScreen ac)
             {
                 this.ac = ac;
@@ -245,6 +254,7 @@ namespace Drevo
 
             public override Dialog OnCreateDialog(Bundle savedInstanceState)
             {
+                ac = (HomeScreen)Activity;
                 AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
                 LayoutInflater inflater = Activity.LayoutInflater;
                 View v = inflater.Inflate(Resource.Layout.Spouse, null);
@@ -293,13 +303,19 @@ namespace Drevo
         {
             string PN;
 
+            public Thanksdialog()
+            {
+            }
+
             public Thanksdialog(string packageName)
             {
-                PN = packageName;
+                Arguments = new Bundle();
+                Arguments.PutString("packageName", packageName);
             }
 
             public override Dialog OnCreateDialog(Bundle savedInstanceState)
             {
+                PN = Arguments.GetString("packageName");
                 AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
                 LayoutInflater inflater = Activity.LayoutInflater;
                 View view = inflater.Inflate(Resource.Layout.Thanks_dialog, null);

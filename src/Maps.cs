@@ -19,6 +19,7 @@ using Drevo.Managers;
 using Android.Gms.Maps.Model;
 using Android.Views;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Widget;
@@ -132,12 +133,12 @@ namespace Drevo
                         //Convert string to double
                         double latitude;
                         double longitude;
-                        // double.Parse follows the current culture, so "48.5" fails where the
-                        // decimal separator is a comma; the catch then retries it as "48,5".
+                        // The position text always has a dot as the decimal separator, so it is
+                        // parsed in the invariant culture, whatever the device's culture.
                         try
                         {
-                            latitude = double.Parse(coords[0].ToString());
-                            longitude = double.Parse(coords[1].ToString());
+                            latitude = double.Parse(coords[0].ToString(), CultureInfo.InvariantCulture);
+                            longitude = double.Parse(coords[1].ToString(), CultureInfo.InvariantCulture);
                         }
                         catch
                         {
@@ -262,6 +263,7 @@ namespace Drevo
         {
             LatLng pos = null;
             _map.Clear();
+            c.MoveToPosition(-1);
             while (c.MoveToNext())
             {
                 marker = new MarkerOptions();//create marker: moving marker

@@ -254,11 +254,19 @@ namespace Drevo
 				case "6":
 					angle += 90;
 					break;
+				case "3":
+					angle += 180;
+					break;
+				case "8":
+					angle += 270;
+					break;
 
 				}
 				matrix.PostRotate (angle);
 
 				var rotatedBitmap = Bitmap.CreateBitmap (newbitmap, 0, 0, newbitmap.Width, newbitmap.Height, matrix, true);
+				if (rotatedBitmap != newbitmap)
+					newbitmap.Recycle ();
 				imgView.SetImageBitmap (rotatedBitmap);
 
 			}

@@ -30,7 +30,7 @@ namespace Drevo
         static public PersonDetailsScreen pds;
         TextView ABTitle;
         public TextView ABSubtitle;
-        Person person = new Person();
+        internal Person person = new Person();
         public ViewPager mViewPager;
         string locale;
         Fragment[] fragslist = new Fragment[3];
@@ -190,7 +190,7 @@ namespace Drevo
             base.OnSaveInstanceState(outState);
             outState.PutInt("tab", ActionBar.SelectedNavigationIndex);
 			outState.PutInt("ivID", person.imageID);
-			outState.PutInt("isMe", person.imageID);
+			outState.PutInt("isMe", Intent.GetIntExtra("isMe", 0));
         }
 		
         // formating tabs

@@ -31,8 +31,9 @@ namespace Drevo
 
             } catch (JSONException e) {
                 e.PrintStackTrace();
+                return placesList;
             } catch (System.Exception) {
-
+                return placesList;
             }
 
             place.Add("lat", lat.ToString());

@@ -81,6 +81,7 @@ namespace Drevo
             catch (JSONException e)
             {
                 e.PrintStackTrace();
+                throw;
             }
 
 

@@ -233,7 +233,7 @@ namespace Drevo
             string language = PreferenceManager.GetDefaultSharedPreferences(Application.Context).GetString("key_language", "");
 
             if (language.Length == 0)
-                language = Locale.Default.Country.ToString();
+                language = Locale.Default.Language.ToString();
 
             string csLanguage = string.Format("&language={0}", language);
             // Building the parameters to the web service

@@ -118,8 +118,8 @@ namespace Drevo
 		List<Event> items; // data source of the List
 
 		/// <summary>
-		/// Sets fields directly; person must be set before the view is created, because loading
-		/// events reads person.ID.
+		/// Sets fields directly; a fragment that the system recreates takes the person of its
+		/// PersonDetailsScreen when its view is created, because loading events reads person.ID.
 		/// </summary>
 		public static TabEventFragment newInstance (Person person, int isMe)
 		{
@@ -141,6 +141,8 @@ namespace Drevo
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			base.OnCreateView (inflater, container, savedInstanceState);
+			if (person == null)
+				person = ((PersonDetailsScreen)Activity).person;
 
 			View view = inflater.Inflate(Resource.Layout.frgmnt_list, container, false);
 

@@ -34,6 +34,8 @@ namespace Drevo
 		public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Bundle savedInstanceState)
 		{
             base.OnCreateView(inflater, container, savedInstanceState);
+			if (person == null)
+				person = ((PersonDetailsScreen)Activity).person;
 			// Use this to return your custom View for this Fragment
 			View view = inflater.Inflate(Resource.Layout.ScrollView, container, false);
 

@@ -33,11 +33,18 @@ namespace Drevo
             TabPersonFragment f = new TabPersonFragment();
             f.person = person;
             f.genderTag = isMe;
+            f.Arguments = new Bundle();
+            f.Arguments.PutInt("isMe", isMe);
             return f;
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
+            if (person == null)
+            {
+                person = ((PersonDetailsScreen)Activity).person;
+                genderTag = Arguments.GetInt("isMe");
+            }
             locale = Resources.Configuration.Locale.Language;
             View v = inflater.Inflate(Resource.Layout.frame_person, container, false);
             sp = v.FindViewById(Resource.Id.fr1);

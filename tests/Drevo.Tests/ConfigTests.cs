@@ -76,6 +76,7 @@ namespace Drevo.Tests
             phone.Menu("action_settings");
             phone.Tap("buttonRestore");
             phone.Button("positive");
+            Assert.Equal(new[] { "Done", "Done" }, phone.Toasts);
             Assert.Null(phone.Top);
 
             phone.Launch();
@@ -103,13 +104,15 @@ namespace Drevo.Tests
         {
             var phone = TestPhone.Started();
             PersonManager.SavePerson(new Person { imageID = 21, FirstName = "Ivan" });
-            AddPicture(21, "a.jpg");
+            var picture = AddPicture(21, "a.jpg");
             phone.Menu("action_settings");
             phone.Tap("buttonRestore");
             phone.Button("positive");
+            Assert.Equal("Failed", phone.Toasts.Last());
             Assert.Null(phone.Top);
             Assert.Equal("Ivan", PersonManager.GetPerson(21).FirstName);
             Assert.Single(PhotoManager.GetPhotos());
+            Assert.True(File.Exists(picture));
         }
     }
 }

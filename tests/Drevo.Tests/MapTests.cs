@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -16,6 +17,7 @@ namespace Drevo.Tests
         const string Home = "lat/lng: (48.5,-12.3)&&Home";
         readonly HttpListener places;
         readonly string url;
+        readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
         public MapTests()
         {
@@ -30,6 +32,7 @@ namespace Drevo.Tests
         public void Dispose()
         {
             places.Stop();
+            CultureInfo.CurrentCulture = culture;
         }
 
         /// <summary>
@@ -67,6 +70,7 @@ namespace Drevo.Tests
         [Fact]
         public void BirthPlaceIsShownAndPickedOnTheMapAndSavedOnThePerson()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var phone = Father(Home);
             Assert.Equal("Place of birth:\nHome", BirthPlace(phone));
             phone.Tap("gmaps_button");
@@ -153,6 +157,7 @@ namespace Drevo.Tests
         [InlineData("search_suggest_query", "zzzz", true)]
         [InlineData("search", "berlin", false)]
         [InlineData("details", "ref0", false)]
+        [InlineData("details", "nope", true)]
         public void NoMatchOrNoServiceGivesNoRows(string path, string query, bool serviceUp)
         {
             var phone = Father(null);

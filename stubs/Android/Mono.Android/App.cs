@@ -542,6 +542,8 @@ namespace Android.Device
 
         public View View { get; private set; }
 
+        public Bundle Arguments { get; set; }
+
         public Android.Content.Res.Resources Resources { get { return HostActivity.Resources; } }
 
         public string GetString(int resId) { return HostActivity.GetString(resId); }

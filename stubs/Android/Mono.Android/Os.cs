@@ -278,6 +278,7 @@ namespace Android.Database
         int Count { get; }
         bool MoveToFirst();
         bool MoveToNext();
+        bool MoveToPosition(int position);
         int GetColumnIndexOrThrow(string columnName);
         string GetString(int columnIndex);
         void Close();
@@ -298,6 +299,8 @@ namespace Android.Database
         public bool MoveToFirst() { position = 0; return rows.Count > 0; }
 
         public bool MoveToNext() { if (position < rows.Count) position++; return position < rows.Count; }
+
+        public bool MoveToPosition(int position) { this.position = Math.Max(-1, Math.Min(position, rows.Count)); return position >= 0 && position < rows.Count; }
 
         public int GetColumnIndexOrThrow(string columnName)
         {
@@ -325,6 +328,8 @@ namespace Android.Database
         public bool MoveToFirst() { return cursor.MoveToFirst(); }
 
         public bool MoveToNext() { return cursor.MoveToNext(); }
+
+        public bool MoveToPosition(int position) { return cursor.MoveToPosition(position); }
 
         public int GetColumnIndexOrThrow(string columnName) { return cursor.GetColumnIndexOrThrow(columnName); }
 
