@@ -110,8 +110,10 @@ namespace Drevo.Managers
 							string orientation = exif.GetAttribute (ExifInterface.TagOrientation);
 		
 							switch (orientation) {
+							case "3":
 							case "6":
-								matrix.PreRotate (90);
+							case "8":
+								matrix.PreRotate (orientation == "3" ? 180 : orientation == "6" ? 90 : 270);
 
 								bitmap = Bitmap.CreateBitmap (bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, false);
 

@@ -172,6 +172,12 @@ namespace Drevo.Managers
 			// create a bitmap drawable using the blurred bitmap
 			var dijawable = new BitmapDrawable (res, dup);
 
+			// release the rendering objects
+			blur.Destroy ();
+			allOut.Destroy ();
+			allIn.Destroy ();
+			rs.Destroy ();
+
 			return dijawable;
 		}
 
@@ -195,8 +201,8 @@ namespace Drevo.Managers
 		{
 			var task = new BitmapWorkerTask (curImage, ac, anonOrPic, nocache);
 
-			task.reqWidth = curImage.Height;
-			task.reqHeight = curImage.Width;
+			task.reqWidth = curImage.Width;
+			task.reqHeight = curImage.Height;
 
   
 			task.Execute (path);

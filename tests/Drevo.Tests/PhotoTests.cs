@@ -121,14 +121,17 @@ namespace Drevo.Tests
         }
 
         [Fact]
-        public void RotateTurnsTheImageAndExifOrientationSixTurnsItMore()
+        public void RotateTurnsTheImageAndTheExifOrientationTurnsItMore()
         {
             var plain = TestPhone.Picture("plain.jpg", 200, 100);
             var turned = System.IO.Path.ChangeExtension(plain, ".exif.jpg");
             var jpeg = File.ReadAllBytes(plain);
             byte[] exif = { 0xFF, 0xE1, 0, 34, (byte)'E', (byte)'x', (byte)'i', (byte)'f', 0, 0, (byte)'M', (byte)'M', 0, 42, 0, 0, 0, 8, 0, 1, 1, 0x12, 0, 3, 0, 0, 0, 1, 0, 6, 0, 0, 0, 0, 0, 0 };
             File.WriteAllBytes(turned, jpeg.Take(2).Concat(exif).Concat(jpeg.Skip(2)).ToArray());
-            var phone = Gallery(new Photo { Path = plain }, new Photo { Path = turned });
+            var left = System.IO.Path.ChangeExtension(plain, ".exif8.jpg");
+            exif[29] = 8;
+            File.WriteAllBytes(left, jpeg.Take(2).Concat(exif).Concat(jpeg.Skip(2)).ToArray());
+            var phone = Gallery(new Photo { Path = plain }, new Photo { Path = turned }, new Photo { Path = left });
             phone.Row("gridView", 0);
             phone.Tap("imgbtn_rotate");
             Assert.True(Upright(phone, plain));
@@ -138,6 +141,10 @@ namespace Drevo.Tests
             Assert.True(Upright(phone, turned));
             phone.Tap("imgbtn_rotate");
             Assert.False(Upright(phone, turned));
+            phone.Swipe("ViewPager", 2);
+            Assert.True(Upright(phone, left));
+            phone.Tap("imgbtn_rotate");
+            Assert.False(Upright(phone, left));
         }
 
         [Fact]

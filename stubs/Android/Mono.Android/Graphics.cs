@@ -378,6 +378,8 @@ namespace Android.Renderscripts
     public class RenderScript : Java.Lang.Object
     {
         public static RenderScript Create(Context ctx) { return new RenderScript(); }
+
+        public void Destroy() { }
     }
 
     public enum AllocationUsage
@@ -408,6 +410,8 @@ namespace Android.Renderscripts
 
         public void CopyTo(Android.Graphics.Bitmap b) { Pixels.CopyTo(b.Sk); }
 
+        public void Destroy() { Pixels.Dispose(); }
+
         public sealed class MipmapControl : Java.Lang.Object
         {
             MipmapControl() { }
@@ -426,6 +430,8 @@ namespace Android.Renderscripts
         public void SetInput(Allocation ain) { input = ain; }
 
         public void SetRadius(float radius) { this.radius = radius; }
+
+        public void Destroy() { input = null; }
 
         public void ForEach(Allocation aout)
         {
