@@ -198,6 +198,7 @@ namespace Drevo
 				System.IO.File.Delete(FileManager.DrevoStorage + photosBackup);
 			}
 
+			FileChannel inChannel = null, outChannel = null;
 			try
 			{
 				// Pack photos
@@ -206,8 +207,8 @@ namespace Drevo
 				// Copy DB
 				var src = new Java.IO.File(PhotoRepository.DatabaseFilePath);
 				var dst = new Java.IO.File(FileManager.DrevoDatabaseBackup);
-				var inChannel = new FileInputStream(src).Channel;
-				var outChannel = new FileOutputStream(dst).Channel;
+				inChannel = new FileInputStream(src).Channel;
+				outChannel = new FileOutputStream(dst).Channel;
 				outChannel.TransferFrom(inChannel, 0L, inChannel.Size());
 				inChannel.Close();
 				outChannel.Close();
@@ -216,6 +217,8 @@ namespace Drevo
 			}
 			catch (Exception)
 			{
+				inChannel?.Close();
+				outChannel?.Close();
 				return false;
 			}
 		}

@@ -22,6 +22,7 @@ namespace Drevo
             catch (JSONException e)
             {
                 e.PrintStackTrace();
+                throw;
             }
             /** Invoking GetPlaces with the array of json object
             * where each json object represent a place
