@@ -271,6 +271,7 @@ namespace Drevo
 
         public DialogGeshwister(Context ac, string tag, int GCount)
         {
+            this.ac = (Geshwister)ac;
             Arguments = new Bundle();
             Arguments.PutString("tag", tag);
             Arguments.PutInt("gCount", GCount);
@@ -278,7 +279,8 @@ namespace Drevo
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            ac = (Geshwister)Activity;
+            if (ac == null)
+                ac = (Geshwister)Activity;
             tag = Arguments.GetString("tag");
             gCount = Arguments.GetInt("gCount");
             var builder = new AlertDialog.Builder(ac);

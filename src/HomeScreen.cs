@@ -208,7 +208,8 @@ namespace Drevo
             }
             public override Dialog OnCreateDialog(Bundle savedInstanceState)
             {
-                ac = (HomeScreen)Activity;
+                if (ac == null)
+                    ac = (HomeScreen)Activity;
                 AlertDialog.Builder builder = new AlertDialog.Builder(this.Activity);
                 LayoutInflater inflater = this.Activity.LayoutInflater;
                 View v = inflater.Inflate(Resource.Layout.Children_Count, null);
@@ -254,7 +255,8 @@ namespace Drevo
 
             public override Dialog OnCreateDialog(Bundle savedInstanceState)
             {
-                ac = (HomeScreen)Activity;
+                if (ac == null)
+                    ac = (HomeScreen)Activity;
                 AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
                 LayoutInflater inflater = Activity.LayoutInflater;
                 View v = inflater.Inflate(Resource.Layout.Spouse, null);
