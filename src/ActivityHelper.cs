@@ -66,10 +66,10 @@ namespace Drevo
 			string ret = "";
 			switch (mask)
 			{
-				case 0:
+				case (int)MASKS.DAY:
 					ret = locale == "ru" ? date.ToString("dd.MM.yyyy") : date.ToString("MM.dd.yyyy");
 					break;
-				case 1:
+				case (int)MASKS.MONTH:
 					ret = date.ToString("MM.yyyy");
 					break;
 				case 11:

@@ -151,8 +151,8 @@ namespace Drevo
 			
 			switch (mask)
 			{
-				case 0:
-				case 1:
+				case (int)MASKS.DAY:
+				case (int)MASKS.MONTH:
 				case 11:
 					if (iday == 0)
 					{
@@ -170,18 +170,15 @@ namespace Drevo
 
 						switch (types)
 						{
-							// event period start
-						case 1:
+						case (int)EVENTS_DATES_TYPES.FROM_DATE:
 							ev.FromDate = date;
 							ev.FromDateMask = mask;
 							break;
-							// event period end
-						case 2:
+						case (int)EVENTS_DATES_TYPES.TO_DATE:
 							ev.ToDate = date;
 							ev.ToDateMask = mask;
 							break;
-							// event date
-						case 3:
+						case (int)EVENTS_DATES_TYPES.DEFAULT_DATE:
 							ev.Date = date;
 							ev.DateMask = mask;
 							break;
@@ -204,14 +201,14 @@ namespace Drevo
 					return true;
 
 				case 111:
-					if (types == 1 || types == 2)
+					if (types == (int)EVENTS_DATES_TYPES.FROM_DATE || types == (int)EVENTS_DATES_TYPES.TO_DATE)
 					{
 						ev.FromDate = new DateTime();
 						ev.FromDateMask = 4;
 						ev.ToDate = new DateTime();
 						ev.ToDateMask = 4;
 					}
-					else if (types == 3)
+					else if (types == (int)EVENTS_DATES_TYPES.DEFAULT_DATE)
 					{
 						ev.Date = new DateTime();
 						ev.DateMask = 4;

@@ -132,7 +132,7 @@ namespace Drevo
         public override void OnResume()
         {
             base.OnResume();
-            Dialog.Window.SetLayout(-1, -2);
+            Dialog.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             Dialog.Window.SetBackgroundDrawable(new ColorDrawable(Android.Graphics.Color.White));
         }
         public override void OnActivityCreated(Bundle savedInstanceState)
@@ -257,7 +257,7 @@ namespace Drevo
         }
         private void TakeAPicture()
         {
-            var intent = new Intent("android.media.action.IMAGE_CAPTURE");
+            var intent = new Intent(MediaStore.ActionImageCapture);
             photoLocation = picStorage + person.imageID + '/' + FileManager.GenRandom(8) + ".jpg";
 
             FileManager.CheckPathExists(picStorage + person.imageID);

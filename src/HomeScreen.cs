@@ -398,7 +398,7 @@ namespace Drevo
                 var imageView = new SquareImageView2(HomeScreen.hsObj);
                 imageView.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
                 imageView.SetScaleType(ImageView.ScaleType.FitCenter);
-                if ((int)Build.VERSION.SdkInt > 17)
+                if (Build.VERSION.SdkInt > BuildVersionCodes.JellyBeanMr1)
                     imageView.Background = ContextCompat.GetDrawable(HomeScreen.hsObj, Resource.Drawable.photo_shadow);
                 imageView.CropToPadding = true;
                 imageView.SetAdjustViewBounds(true);
@@ -672,7 +672,7 @@ namespace Drevo
         {
             // Below API 17 the image backgrounds used as shadows are removed from every collected
             // view.
-            if ((int)Build.VERSION.SdkInt < 17)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBeanMr1)
             {
                 list.ForEach(iv => iv.Background = null);
             }

@@ -125,7 +125,7 @@ namespace Drevo
 
 			ImageAdapter asd = (ImageAdapter)gv.Adapter;
 
-			if (requestCode == 0 && resultCode == -1)
+			if (requestCode == 0 && resultCode == (int)Result.Ok)
 			{
 				var pickedImage = data.Data;
                 newPhoto = new Photo();
@@ -140,7 +140,7 @@ namespace Drevo
 			}
 
 
-			if (requestCode == 2 && resultCode == -1)
+			if (requestCode == 2 && resultCode == (int)Result.Ok)
 			{
                 newPhoto = new Photo();
 				newPhoto.Path = photoLocation;

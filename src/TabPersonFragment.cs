@@ -248,7 +248,7 @@ namespace Drevo
         }
         void DisableShadowsIfless16Api(LinearLayout ll)
         {
-            if ((int)Build.VERSION.SdkInt < 17)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBeanMr1)
             {
                 ll.Background = null;
             }
