@@ -13,14 +13,12 @@ namespace Drevo
 {
 	public static class AndroidViewsHelper
 	{
-		public static BitmapDrawable RoundCornered(Context ac, string idCacheKey, BitmapDrawable scaledBitmap, int i)
+		public static BitmapDrawable RoundCornered(Context ac, string idCacheKey, BitmapDrawable scaledBitmap, int roundPx)
 		{
 			var app = (DrevoApp)ac.ApplicationContext;
 
-			Bitmap bitmap = null;
-			Bitmap input = null;
-			bitmap = app.GetBitmapFromMemCache(idCacheKey);
-			input = bitmap;
+			Bitmap bitmap = app.GetBitmapFromMemCache(idCacheKey);
+			Bitmap input;
 			if (bitmap == null || idCacheKey == "nocache")
 			{
 				input = scaledBitmap.Bitmap;
@@ -35,7 +33,6 @@ namespace Drevo
 			Paint paint = new Paint();
 			Rect rect = new Rect(0, 0, input.Width, input.Height);
 			RectF rectF = new RectF(rect);
-			int roundPx = i;
 
 			paint.AntiAlias = true;
 			canvas.DrawARGB(0, 0, 0, 0);

@@ -39,7 +39,7 @@ namespace Drevo
             var ab = ActionBar;
             ab.SetTitle(Resource.String.menuConfig);
 			ab.NavigationMode = ActionBarNavigationMode.Standard;
-			ab.SetStackedBackgroundDrawable(new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Argb(0, 0, 0, 0)));
+			ab.SetStackedBackgroundDrawable(new ColorDrawable(Color.Argb(0, 0, 0, 0)));
 			ab.DisplayOptions = ActionBarDisplayOptions.HomeAsUp | ActionBarDisplayOptions.ShowTitle;
             ab.SetHomeButtonEnabled(true);
             ab.SetDisplayShowHomeEnabled(true);
@@ -73,7 +73,7 @@ namespace Drevo
 				dial.SetCancelable(false);
 				dial.SetPositiveButton(GetString(Resource.String.yesBtn), delegate {
 					enableTouches = false;
-					new Config.BackupRestore("backup", this).Execute();
+					new BackupRestore("backup", this).Execute();
 				});
 				dial.SetNegativeButton(GetString(Resource.String.noBtn), delegate {
 
@@ -87,7 +87,7 @@ namespace Drevo
 				dial.SetCancelable(false);
 				dial.SetPositiveButton(GetString(Resource.String.yesBtn), delegate {
 					enableTouches = false;
-					new Config.BackupRestore("restore", this).Execute();
+					new BackupRestore("restore", this).Execute();
 				});
 				dial.SetNegativeButton(GetString(Resource.String.noBtn), delegate {
 					dial.Dispose();
@@ -257,8 +257,7 @@ namespace Drevo
 
 		public override bool OnOptionsItemSelected(IMenuItem item)
 		{
-			var id = item.ItemId;
-			switch (id)
+			switch (item.ItemId)
 			{
 				case Android.Resource.Id.Home:
 					Finish();
@@ -318,7 +317,7 @@ namespace Drevo
 				{
 					rez = acc.RestoreDB();
 				}
-				return (Java.Lang.Object)true;
+				return true;
 			}
 		}
     }

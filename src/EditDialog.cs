@@ -73,7 +73,7 @@ namespace Drevo
             birthPlace = v.FindViewById<EditText>(Resource.Id.fr_edit_birth_place);
             clearBirth = v.FindViewById<Button>(Resource.Id.clearBirth);
             clearDeath = v.FindViewById<Button>(Resource.Id.clearDeath);
-            var adapter = ArrayAdapter.CreateFromResource((Context)Activity, Resource.Array.months, Android.Resource.Layout.SimpleListItem1);
+            var adapter = ArrayAdapter.CreateFromResource(Activity, Resource.Array.months, Android.Resource.Layout.SimpleListItem1);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             deathDay = v.FindViewById<NumberPicker>(Resource.Id.deathDay);
             deathYear = v.FindViewById<NumberPicker>(Resource.Id.deathYear17);
@@ -250,7 +250,7 @@ namespace Drevo
                 valid = person.DeathDate >= person.BirthDate;
                 if (!valid)
                 {
-                    Toast.MakeText((Context)Activity, GetString(Resource.String.invalDates), ToastLength.Short).Show();
+                    Toast.MakeText(Activity, GetString(Resource.String.invalDates), ToastLength.Short).Show();
                 }
             }
             return valid;
@@ -330,7 +330,7 @@ namespace Drevo
             catch
             {
                 string errorMessage = GetString(Resource.String.cropFail);
-                Toast toast = Toast.MakeText((Context)Activity, errorMessage, ToastLength.Short);
+                Toast toast = Toast.MakeText(Activity, errorMessage, ToastLength.Short);
                 toast.Show();
             }
         }

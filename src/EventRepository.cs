@@ -40,14 +40,12 @@ namespace Drevo
 
         public static Event GetEvent(int id)
         {
-            var item = me.db.GetItem<Event>(id);
-            return item;
+            return me.db.GetItem<Event>(id);
         }
 
         public static IEnumerable<Event> GetEvents()
         {
-            var item = me.db.GetItems<Event>();
-            return item;
+            return me.db.GetItems<Event>();
         }
 
         public static IEnumerable<Event> GetEvents(int person_id)
@@ -55,8 +53,7 @@ namespace Drevo
 
             List<Filter> filters = new List<Filter>();
             filters.Add(new Filter { PropertyName = "person_id", Operation = Filter.Op.Equals, Value = person_id });
-            var item = me.db.GetItems<Event>(filters);
-            return item;
+            return me.db.GetItems<Event>(filters);
         }
 
         public static int SaveEvent(Event item)

@@ -60,7 +60,7 @@ namespace Drevo
 			loading = FindViewById<RelativeLayout>(Resource.Id.loading_window);
 
 			ScrollView sv = FindViewById<ScrollView>(Resource.Id.scrollview);
-			((ViewGroup)sv).RequestDisallowInterceptTouchEvent(true);
+			sv.RequestDisallowInterceptTouchEvent(true);
 
 			// setting touch events
 			pics = new RelativesPicsOperate(this);
@@ -168,19 +168,17 @@ namespace Drevo
             var imgIDStr = ib.Tag.ToString();
             var gList = Geshwisters(imgIDStr);      
             geshList.AddRange(gList);
-            int i = 1;
             foreach (Person p in gList)
             {
                 SquareImageView2 v = new SquareImageView2(this);                    
                 v.Id = p.ID;
                 v.Tag = p.Gender == 2? "female" : "male";
-                Android.Widget.LinearLayout.LayoutParams lp = new Android.Widget.LinearLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent);
+                LinearLayout.LayoutParams lp = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
                 int imageMargin = (int)(5.0f * Resources.DisplayMetrics.Density);
                 lp.SetMargins(imageMargin, imageMargin, imageMargin, imageMargin);
                 v.LayoutParameters = lp;
                 gImageViewsList.Add(v);
                 linearLayout.AddView(v, 1);
-                ++i;
             }
         }
     }
@@ -229,11 +227,9 @@ namespace Drevo
             for (int i = 0; i < childCount; i++) {
     var viewChild = viewGroup.GetChildAt(i);
                 if (viewChild.GetType() == typeof(LinearLayout))  {
-                    LinearLayout lMViewsContainer = (LinearLayout)viewChild;
-                    FindAllImageViews(lMViewsContainer);
+                    FindAllImageViews(viewChild);
                 } else if (viewChild.GetType() == typeof(HorizontalScrollView)) {
-                    HorizontalScrollView lMViewsContainer = (HorizontalScrollView)viewChild;
-                    FindAllImageViews(lMViewsContainer);
+                    FindAllImageViews(viewChild);
                 } else if (viewChild.GetType() == typeof(ImageView) || viewChild.GetType() == typeof(SquareImageView2)) {
                     imageViewsList.Add((ImageView)viewChild);
                 }

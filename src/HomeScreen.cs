@@ -411,8 +411,7 @@ namespace Drevo
                 // The picker allows at most 10 children, so positions run 0 to 9. The tag then
                 // reads as 100 + position: position 4 gives "iv_104", the same number as that
                 // slot's child ID.
-                var view_tag = string.Format("iv_10{0}", position);
-                imageView.Tag = view_tag;
+                imageView.Tag = string.Format("iv_10{0}", position);
                 Photo photo = null;
                 if (children[position] != null)
                     photo = PhotoManager.GetPhoto(children[position].PicId);
@@ -687,20 +686,11 @@ namespace Drevo
         }
         private void FindImageViews(ViewGroup viewsContainer)
         {
-            ViewGroup parent;
-            try
-            {
-                parent = viewsContainer;
-            }
-            catch
-            {
-                return;
-            }
-            var count = parent.ChildCount;
+            var count = viewsContainer.ChildCount;
 
             for (var i = 0; i < count; i++)
             {
-                var child = parent.GetChildAt(i);
+                var child = viewsContainer.GetChildAt(i);
                 var type = child.GetType();
 
                 // Type checks are exact, so only these three layout types are descended into. A

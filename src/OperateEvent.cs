@@ -126,8 +126,7 @@ namespace Drevo
         {
             get
             { 
-                string subtit = Intent.GetStringExtra("subtitle");
-                return subtit;
+                return Intent.GetStringExtra("subtitle");
             }
         }
 

@@ -62,8 +62,7 @@ namespace Drevo
 			base.OnCreate (bundle);
 
 			SetContentView (Resource.Layout.OperatePhoto);
-			ActionBar actionBar = this.ActionBar;
-			actionBar.Hide();
+			ActionBar.Hide();
 
 			int imageId = Intent.GetIntExtra ("photo_id", 0);
 			photos = PhotoManager.GetPhotos(PersonId);
@@ -271,7 +270,7 @@ namespace Drevo
 
 			}
 
-			public override int Count //получить количество в фотографиях. size2
+			public override int Count //получить количество в фотографиях.
 			{	
 				get { return photos.Count (); }
 			}

@@ -123,9 +123,7 @@ namespace Drevo
 		/// </summary>
 		public static TabEventFragment newInstance (Person person, int isMe)
 		{
-			var f = new TabEventFragment {person = person, genderTag = isMe};
-
-			return f;
+			return new TabEventFragment {person = person, genderTag = isMe};
 		}
 
 		/** Creating Fragment. Analog of onCreate() in Activity*/
@@ -158,8 +156,6 @@ namespace Drevo
 				if (items[e.Position].ID != 0) // was clicked not the "Add event" item
 					OpenEvent (e.Position); 
 			};
-
-			LinearLayout footer = (LinearLayout)eventsList.Parent;
 
 			eventsList.SetOnTouchListener (new MyTouchListener());
 

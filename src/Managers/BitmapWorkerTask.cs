@@ -59,9 +59,8 @@ namespace Drevo.Managers
                     iv.SetImageBitmap(bitmap);
                     break;
                 case 1:
-                		int radius = 0;
                     	string tag = iv.Tag.ToString ();
-                    	radius = tag == "personAvatar" ? bitmap.Width/54 : (int)(bitmap.Width/11.5);
+                    	int radius = tag == "personAvatar" ? bitmap.Width/54 : (int)(bitmap.Width/11.5);
                 		string name = iv.Id.ToString ().Count() < 4 ? tag : iv.Id.ToString ();
                 		name = this.nocache ? "nocache" : name;
 

@@ -15,8 +15,6 @@ using Android.OS;
 
 using Android.Media;
 
-using Android.Graphics.Drawables;
-
 using Java.Lang;
 
 using Android.Renderscripts;
@@ -79,8 +77,8 @@ namespace Drevo.Managers
 			int inSampleSize = 1;
 			// If the value is higher, the data will be more easier
 			if (height > reqHeight || width > reqWidth) {
-				int halfHeight = (int)(height / 2) ;
-				int halfWidth = (int)(width / 2) ;
+				int halfHeight = height / 2;
+				int halfWidth = width / 2;
 
 				while ((halfHeight  / (double)inSampleSize) > reqHeight 
 					&& (halfWidth / (double)inSampleSize) > reqWidth) {
