@@ -253,8 +253,8 @@ namespace Drevo
 					int titleId = ac.Resources.GetIdentifier("action_bar_title", "id", "android");
 					tv = (TextView)ac.FindViewById(titleId);
 
-					var closet = (View)tv.Parent;
-					closet.Clickable = false;
+					var titleParent = (View)tv.Parent;
+					titleParent.Clickable = false;
 				}
 				tv.SetTypeface(font, TypefaceStyle.Normal);
 			}
@@ -267,10 +267,10 @@ namespace Drevo
 			iv.SetPadding(20, 0, 15, 0);
 
 			var rl = (ViewGroup)iv.Parent;
-			var test = rl.GetChildAt(0);
-			var lp = (FrameLayout.LayoutParams)test.LayoutParameters;
+			var upIndicator = rl.GetChildAt(0);
+			var lp = (FrameLayout.LayoutParams)upIndicator.LayoutParameters;
 			lp.Width = 0;
-			test.LayoutParameters = lp;
+			upIndicator.LayoutParameters = lp;
 		}
 
 		public static void FormatABTab(Activity ac, ActionBar.Tab tab)
@@ -287,12 +287,12 @@ namespace Drevo
 			}
 		}
 
-		public static Drawable AddVingette(ImageView iv)
+		public static Drawable AddVignette(ImageView iv)
 		{
 			var res = (LayerDrawable)iv.Drawable;
 			try
 			{
-				return new LayerDrawable(new Drawable[] {res.GetDrawable(0), GradientVingete});
+				return new LayerDrawable(new Drawable[] {res.GetDrawable(0), GradientVignette});
 			}
 			catch
 			{
@@ -300,12 +300,12 @@ namespace Drevo
 			}
 		}
 
-		public static Drawable AddCircleVingette(ImageView iv)
+		public static Drawable AddCircleVignette(ImageView iv)
 		{
 			var res = (LayerDrawable)iv.Drawable;
 			try
 			{
-				return new LayerDrawable(new Drawable[] { res.GetDrawable(0), GradientCircleVingete });
+				return new LayerDrawable(new Drawable[] { res.GetDrawable(0), GradientCircleVignette });
 			}
 			catch
 			{
@@ -313,7 +313,7 @@ namespace Drevo
 			}
 		}
 
-		public static Drawable RemoveVingette(ImageView iv)
+		public static Drawable RemoveVignette(ImageView iv)
 		{
 			var res = (LayerDrawable)iv.Drawable;
 			try
@@ -326,9 +326,9 @@ namespace Drevo
 			}
 		}
 
-		public static void CreateLayerList2(ImageView iv, Drawable dr)
+		public static void CreatePressedVignetteBackground(ImageView iv, Drawable dr)
 		{
-			var pdDrawable = new LayerDrawable(new Drawable[] {new ColorDrawable(Android.Graphics.Color.ParseColor("#3A6B93")), dr, GradientVingete});
+			var pdDrawable = new LayerDrawable(new Drawable[] {new ColorDrawable(Android.Graphics.Color.ParseColor("#3A6B93")), dr, GradientVignette});
 			var otDrawable = new LayerDrawable(new Drawable[] {new ColorDrawable(Android.Graphics.Color.ParseColor("#3A6B93")), dr});
 
 			StateListDrawable states = new StateListDrawable();
@@ -338,7 +338,7 @@ namespace Drevo
 			iv.Background = states;
 		}
 
-		public static void CreateLayerList3<TView>(Context ac, TView iv)
+		public static void CreatePressedHighlightBackground<TView>(Context ac, TView iv)
 		{
 			var pdDrawable = new LayerDrawable(new Drawable[] { new ColorDrawable(Android.Graphics.Color.ParseColor("#4Dffffff")) });
 			var otDrawable = new LayerDrawable(new Drawable[] { new ColorDrawable(Android.Graphics.Color.Transparent) });
@@ -349,7 +349,7 @@ namespace Drevo
 			((object)iv as ImageView).Background = states;
 		}
 
-		public static GradientDrawable GradientVingete
+		public static GradientDrawable GradientVignette
 		{
 			get
 			{
@@ -363,7 +363,7 @@ namespace Drevo
 			}
 		}
 
-		public static GradientDrawable GradientCircleVingete
+		public static GradientDrawable GradientCircleVignette
 		{
 			get
 			{

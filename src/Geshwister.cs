@@ -72,7 +72,7 @@ namespace Drevo
             // prepare the button clicks
             foreach (ImageButton ib in imageButtonsList)
             {
-                AndroidViewsHelper.CreateLayerList3(this, ib);
+                AndroidViewsHelper.CreatePressedHighlightBackground(this, ib);
                 ib.Click += delegate
                 {                    
                     int count = persons.Where(person => person.imageID == int.Parse(ib.Tag.ToString())).Count();

@@ -73,9 +73,9 @@ namespace Drevo
 			operateEdit = FindViewById<ImageView> (Resource.Id.operateEdit);
 			opRotate = FindViewById<ImageButton> (Resource.Id.imgbtn_rotate);
 			opShare=FindViewById<ImageView> (Resource.Id.imgbtn_share);
-			AndroidViewsHelper.CreateLayerList3 (this,operateEdit);
-			AndroidViewsHelper.CreateLayerList3 (this,opRotate);
-			AndroidViewsHelper.CreateLayerList3 (this,opShare);
+			AndroidViewsHelper.CreatePressedHighlightBackground (this,operateEdit);
+			AndroidViewsHelper.CreatePressedHighlightBackground (this,opRotate);
+			AndroidViewsHelper.CreatePressedHighlightBackground (this,opShare);
 
 			texttoshow = GetString (Resource.String.OperatelongTextHere);
 

@@ -17,7 +17,7 @@ namespace Drevo.Managers
 
 		private Context ac;
 		public string path;
-        private int anonOrPic = 0;
+        private int imageStyle = 0;
 		private bool nocache;
 
 
@@ -29,13 +29,13 @@ namespace Drevo.Managers
 		/// </summary>
 		/// <param name="imageView">Image view.</param>
 		/// <param name="ac">Ac.</param>
-        /// <param name="anonOrPic">1 - anonimous image, 0 - photo</param>
-        public BitmapWorkerTask(ImageView imageView, Context ac, int anonOrPic = 0, bool nocache = false)
+        /// <param name="imageStyle">0 - the bitmap as it is, 1 - with rounded corners, 2 - in a layer</param>
+        public BitmapWorkerTask(ImageView imageView, Context ac, int imageStyle = 0, bool nocache = false)
         {
             imageViewReference = new WeakReference<ImageView>(imageView);
 
             this.ac = ac;
-            this.anonOrPic = anonOrPic;
+            this.imageStyle = imageStyle;
             this.nocache = nocache;
         }
 
@@ -48,13 +48,13 @@ namespace Drevo.Managers
             }
             else
             {
-                return PhotoManager.decodeSampledBitmapFromFile((Resources)@params[0], (int)@params[1], reqWidth, reqHeight);
+                return PhotoManager.decodeSampledBitmapFromResource((Resources)@params[0], (int)@params[1], reqWidth, reqHeight);
             }
         }
 
-        private void SetImageToView(int anonOrPic, ImageView iv, Bitmap bitmap)
+        private void SetImageToView(int imageStyle, ImageView iv, Bitmap bitmap)
         { 
-            switch (anonOrPic) {
+            switch (imageStyle) {
                 case 0:
                     iv.SetImageBitmap(bitmap);
                     break;
@@ -129,7 +129,7 @@ namespace Drevo.Managers
 						// Nothing here!
 					}
 
-					SetImageToView(anonOrPic, imageView, bitmap);
+					SetImageToView(imageStyle, imageView, bitmap);
 				}
 			}
 		}

@@ -117,7 +117,7 @@ namespace Drevo.Managers
 		/// <param name="id">Identifier.</param>
 		/// <param name="reqWidth">Req width.</param>
 		/// <param name="reqHeight">Req height.</param>
-		public static Bitmap decodeSampledBitmapFromFile(Resources res, int id, int reqWidth, int reqHeight)
+		public static Bitmap decodeSampledBitmapFromResource(Resources res, int id, int reqWidth, int reqHeight)
 		{
 			var options = new BitmapFactory.Options ();
 			options.InJustDecodeBounds = true;
@@ -168,7 +168,7 @@ namespace Drevo.Managers
 			allOut.CopyTo (dup);
 
 			// create a bitmap drawable using the blurred bitmap
-			var dijawable = new BitmapDrawable (res, dup);
+			var drawable = new BitmapDrawable (res, dup);
 
 			// release the rendering objects
 			blur.Destroy ();
@@ -176,7 +176,7 @@ namespace Drevo.Managers
 			allIn.Destroy ();
 			rs.Destroy ();
 
-			return dijawable;
+			return drawable;
 		}
 
 		/// <summary>
@@ -185,9 +185,9 @@ namespace Drevo.Managers
 		/// <param name="ac">Ac.</param>
 		/// <param name="id">Identifier.</param>
 		/// <param name="imageView">Image view.</param>
-		public static void LoadResAsyncImage(Context ac, int id, ImageView curImage, int anonOrPic = 0)
+		public static void LoadResAsyncImage(Context ac, int id, ImageView curImage, int imageStyle = 0)
 		{
-			var task = new BitmapWorkerTask (curImage, ac, anonOrPic, false);
+			var task = new BitmapWorkerTask (curImage, ac, imageStyle, false);
 		
 			task.reqWidth = curImage.Width;
 			task.reqHeight = curImage.Height;
@@ -195,9 +195,9 @@ namespace Drevo.Managers
 			task.Execute (ac.Resources, id);
 		}
 
-		public static void LoadFileAsyncImage(Context ac, string path, ImageView curImage, int anonOrPic, bool nocache = false)
+		public static void LoadFileAsyncImage(Context ac, string path, ImageView curImage, int imageStyle, bool nocache = false)
 		{
-			var task = new BitmapWorkerTask (curImage, ac, anonOrPic, nocache);
+			var task = new BitmapWorkerTask (curImage, ac, imageStyle, nocache);
 
 			task.reqWidth = curImage.Width;
 			task.reqHeight = curImage.Height;
