@@ -274,7 +274,7 @@ namespace Drevo
 			private Config acc;
 
 			private string action;
-			private bool rez;
+			private bool succeeded;
 
 			public BackupRestore(string action, Config acc)
 			{
@@ -292,7 +292,7 @@ namespace Drevo
 				base.OnPostExecute(result);
 
 				acc.loadingPanel.Visibility = ViewStates.Gone;
-				if (rez)
+				if (succeeded)
 				{
 					Toast.MakeText(acc.BaseContext, acc.Resources.GetString(Resource.String.MessageOperWasSuccessfull), ToastLength.Long).Show();
 				}
@@ -311,11 +311,11 @@ namespace Drevo
 			{
 				if (action == "backup")
 				{
-					rez = acc.ExportDB();
+					succeeded = acc.ExportDB();
 				}
 				else if (action == "restore")
 				{
-					rez = acc.RestoreDB();
+					succeeded = acc.RestoreDB();
 				}
 				return true;
 			}

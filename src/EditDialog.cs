@@ -27,7 +27,7 @@ namespace Drevo
         protected Button useGallery;
         protected Button useCamera;
         protected Person person;
-        protected View someView;
+        protected View viewToShow;
         protected EditText lastName;
         protected EditText firstName;
         protected EditText secondName;
@@ -106,8 +106,8 @@ namespace Drevo
 
             useGallery = v.FindViewById<Button>(Resource.Id.fr_edit_gallery);
             useCamera = v.FindViewById<Button>(Resource.Id.fr_edit_camera);
-            someView = v.FindViewById(id_to_show);
-            someView.Visibility = ViewStates.Visible;
+            viewToShow = v.FindViewById(id_to_show);
+            viewToShow.Visibility = ViewStates.Visible;
             okDial = v.FindViewById<Button>(Resource.Id.fr_edit_ok);
             switch (saveType)
             {

@@ -216,7 +216,7 @@ namespace Drevo
                     if (!string.IsNullOrEmpty(frTag))
                     {
                         TabEventFragment tb = (TabEventFragment)Activity.SupportFragmentManager.FindFragmentByTag(frTag);
-                        tb.SetListViewHeightBasedOnChildren();
+                        tb.ReloadEvents();
                     }
                     else
                     {

@@ -45,12 +45,12 @@ namespace Drevo
             AndroidViewsHelper.FormatBackABButton(this);
 			ab.SetDisplayShowCustomEnabled(true);
 			ab.SetCustomView(Resource.Layout.ABTitleRoot);            
-            TextView _titleTextView = FindViewById<TextView>(Android.Resource.Id.Text1);
+            TextView titleTextView = FindViewById<TextView>(Android.Resource.Id.Text1);
             ImageView subtitleImageView = FindViewById<ImageView>(Resource.Id.subtitleImageView);
             subtitleImageView.Visibility = ViewStates.Gone;
                 
-            _titleTextView.Text = Resources.GetString(Resource.String.geshwister);
-            AndroidViewsHelper.FormatABTitle(this, _titleTextView);            
+            titleTextView.Text = Resources.GetString(Resource.String.geshwister);
+            AndroidViewsHelper.FormatABTitle(this, titleTextView);            
 
             // setting main layout
             SetContentView (Resource.Layout.BrudersSchweister);
@@ -82,8 +82,8 @@ namespace Drevo
                     }
                     else
                     {
-                        int GCount = Geshwisters(ib.Tag.ToString()).Count;
-                        new DialogGeshwister(this, ib.Tag.ToString(), GCount).Show(FragmentManager, "geshwister");
+                        int gCount = Geshwisters(ib.Tag.ToString()).Count;
+                        new DialogGeshwister(this, ib.Tag.ToString(), gCount).Show(FragmentManager, "geshwister");
                     }
                 };
             }
@@ -107,8 +107,8 @@ namespace Drevo
 
         void InitHint()
         {            
-            bool fir = PreferenceManager.GetDefaultSharedPreferences(this).GetBoolean("firstLaunch2", true);
-            if (fir) { 
+            bool isFirstLaunch = PreferenceManager.GetDefaultSharedPreferences(this).GetBoolean("firstLaunch2", true);
+            if (isFirstLaunch) { 
                 hint.Visibility = ViewStates.Visible;
                 box.Visibility = ViewStates.Gone;
 
@@ -187,8 +187,8 @@ namespace Drevo
             Intent intent = this.Intent;
             Finish();
             this.StartActivity (intent);
-            ISharedPreferences editor = PreferenceManager.GetDefaultSharedPreferences(this);
-            editor.Edit().PutInt("refresh_home", 0).Apply();
+            ISharedPreferences preferences = PreferenceManager.GetDefaultSharedPreferences(this);
+            preferences.Edit().PutInt("refresh_home", 0).Apply();
 		}
 
         protected override void OnResume() {
@@ -265,12 +265,12 @@ namespace Drevo
         {
         }
 
-        public DialogGeshwister(Context ac, string tag, int GCount)
+        public DialogGeshwister(Context ac, string tag, int gCount)
         {
             this.ac = (Geshwister)ac;
             Arguments = new Bundle();
             Arguments.PutString("tag", tag);
-            Arguments.PutInt("gCount", GCount);
+            Arguments.PutInt("gCount", gCount);
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)

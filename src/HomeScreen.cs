@@ -142,8 +142,8 @@ namespace Drevo
                     this.StartActivity(Intent.CreateChooser(i, GetString(Resource.String.contact_email_title)));
                     return true;
                 case Resource.Id.action_go_to_relatives:
-                    Intent intent1 = new Intent(this, typeof(Geshwister));
-                    this.StartActivity(intent1);
+                    Intent geshwisterIntent = new Intent(this, typeof(Geshwister));
+                    this.StartActivity(geshwisterIntent);
                     return true;
                 case Resource.Id.action_dialog_spouse:
                     var dialogspouse = new DialogSpouse(this);
@@ -303,7 +303,7 @@ namespace Drevo
         /// </summary>
         public class Thanksdialog : DialogFragment
         {
-            string PN;
+            string packageName;
 
             public Thanksdialog()
             {
@@ -317,7 +317,7 @@ namespace Drevo
 
             public override Dialog OnCreateDialog(Bundle savedInstanceState)
             {
-                PN = Arguments.GetString("packageName");
+                packageName = Arguments.GetString("packageName");
                 AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
                 LayoutInflater inflater = Activity.LayoutInflater;
                 View view = inflater.Inflate(Resource.Layout.Thanks_dialog, null);
@@ -339,11 +339,11 @@ namespace Drevo
                     {
                         // The market scheme opens an installed store app. If no app handles it,
                         // the catch falls back to the store web page over https.
-                        StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=" + PN)));
+                        StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=" + packageName)));
                     }
                     catch (ActivityNotFoundException)
                     {
-                        StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://play.google.com/store/apps/details?id=" + PN)));
+                        StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://play.google.com/store/apps/details?id=" + packageName)));
                     }
                 };
                 builder.SetView(view);
@@ -457,7 +457,7 @@ namespace Drevo
 
             public override float GetPageWidth(int position)
             {
-                float koef;
+                float fraction;
 
                 // Page width is a fraction of the pager. One child fills it, two share it, and
                 // three or more use 0.43 each, so a third photo is partly visible and hints that
@@ -465,18 +465,18 @@ namespace Drevo
                 switch (Count)
                 {
                     case 1:
-                        koef = 1f;
+                        fraction = 1f;
                         break;
 
                     case 2:
-                        koef = 0.5f;
+                        fraction = 0.5f;
                         break;
 
                     default:
-                        koef = 0.43f;
+                        fraction = 0.43f;
                         break;
                 }
-                return koef;
+                return fraction;
             }
 
             public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)

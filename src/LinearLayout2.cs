@@ -36,11 +36,11 @@ namespace Drevo
             // call; the children are measured here against the original specs.
             base.OnMeasure(WidthMeasureSpec, HeightMeasureSpec);
 
-            int calculatedheight = MeasuredWidth;
+            int width = MeasuredWidth;
             // Integer division truncates, so a width of 401 gives 401 / 2 + 1 = 201, and the
             // limits of HeightMeasureSpec are not applied to this height.
             SetMeasuredDimension(
-                    calculatedheight, calculatedheight / 2 + 1);
+                    width, width / 2 + 1);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Drevo
     public class LoadProfileAsync : AsyncTask
     {
         int iv_id;
-        string iv_id2;
+        string ivName;
         int gender;
         dynamic context;
 
@@ -21,7 +21,7 @@ namespace Drevo
         public LoadProfileAsync(string iv_id, int gender, Context context)
         {
             this.gender = gender;
-            this.iv_id2 = iv_id;
+            this.ivName = iv_id;
             this.context = (Android.App.Activity)context;
         }
 
@@ -38,18 +38,18 @@ namespace Drevo
             dynamic ivID;
             try
             {
-                ivID = iv_id != 0 ? context.Resources.GetResourceName(iv_id) : iv_id2;
+                ivID = iv_id != 0 ? context.Resources.GetResourceName(iv_id) : ivName;
             }
             catch
             {
                 ivID = iv_id.ToString();
             }
 
-            StartActivityWithP(ivID, gender);
+            StartPersonDetails(ivID, gender);
             return true;
         }
 
-        private void StartActivityWithP(string ivID, int isme)
+        private void StartPersonDetails(string ivID, int isme)
         {
             var intent = new Intent(context, typeof(PersonDetailsScreen));
             intent.PutExtra("ivID", ivID);

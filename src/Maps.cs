@@ -66,14 +66,14 @@ namespace Drevo
             // Text1 and Text2 resolve to its two text views.
             var title = FindViewById<TextView>(Android.Resource.Id.Text1);
             title.Text = "";
-            var subt_t = FindViewById<TextView>(Android.Resource.Id.Text2);
-            subt_t.SetText(Intent.GetStringExtra("subtitle"), TextView.BufferType.Normal);
+            var subtitle = FindViewById<TextView>(Android.Resource.Id.Text2);
+            subtitle.SetText(Intent.GetStringExtra("subtitle"), TextView.BufferType.Normal);
             if (person != null)
             {
                 ActivityHelper.SetActionBarTitle(title, person, this.Resources.Configuration.Locale.Language);
             }
             AndroidViewsHelper.FormatABTitle(this, title);
-            AndroidViewsHelper.FormatABTitle(this, subt_t);
+            AndroidViewsHelper.FormatABTitle(this, subtitle);
 
             // The fragment is looked up by its "map" tag first because the fragment manager brings
             // back the earlier fragment when the activity is recreated; adding it again would

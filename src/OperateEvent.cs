@@ -57,13 +57,13 @@ namespace Drevo
             actionBar.SetDisplayShowCustomEnabled(true);
             actionBar.SetCustomView(Resource.Layout.actionbar_view);
 
-            var textView1 = FindViewById<TextView>(Android.Resource.Id.Title);
-            var textView2 = FindViewById<TextView>(Android.Resource.Id.Text1);
+            var titleView = FindViewById<TextView>(Android.Resource.Id.Title);
+            var subtitleView = FindViewById<TextView>(Android.Resource.Id.Text1);
 
-            textView2.SetText(Subtitle, TextView.BufferType.Normal);
-            ActivityHelper.SetActionBarTitle(textView1, person, Resources.Configuration.Locale.Language);
-            AndroidViewsHelper.FormatABTitle(this, textView1);
-            AndroidViewsHelper.FormatABTitle(this, textView2);
+            subtitleView.SetText(Subtitle, TextView.BufferType.Normal);
+            ActivityHelper.SetActionBarTitle(titleView, person, Resources.Configuration.Locale.Language);
+            AndroidViewsHelper.FormatABTitle(this, titleView);
+            AndroidViewsHelper.FormatABTitle(this, subtitleView);
 
             parFragTag = Intent.GetStringExtra("parFragTag");
 
@@ -181,11 +181,11 @@ namespace Drevo
 
                 // Button Send Event
                 case Resource.Id.send_event_action:
-                    Intent m = new Intent();
-                    m.SetAction(Intent.ActionSend);
-                    m.PutExtra(Intent.ExtraText, EventShareText);
-                    m.SetType("text/plain");
-                    StartActivity(m);
+                    Intent shareIntent = new Intent();
+                    shareIntent.SetAction(Intent.ActionSend);
+                    shareIntent.PutExtra(Intent.ExtraText, EventShareText);
+                    shareIntent.SetType("text/plain");
+                    StartActivity(shareIntent);
 
                     return true;
 

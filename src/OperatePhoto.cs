@@ -31,7 +31,7 @@ namespace Drevo
 		protected EditText textNoteEdit;
 		protected TextView textNoteShow;
 		protected Button operateOk;
-		protected LinearLayout container2;
+		protected LinearLayout editPanel;
 		protected Photo curPhoto;
 
 		protected FrameLayout container;
@@ -94,7 +94,7 @@ namespace Drevo
 			viewPager.Adapter = new ImageAdapter (this, photos, index);
 			viewPager.SetCurrentItem (index, true);
 
-			container2 = FindViewById<LinearLayout> (Resource.Id.editpanel);
+			editPanel = FindViewById<LinearLayout> (Resource.Id.editpanel);
 
 			SetOperatePhotoText ();
 			SetCounter(index+1, photos.Count);
@@ -121,12 +121,12 @@ namespace Drevo
 					rotateFlag=false;}
 			}; 
 
-			var delete = FindViewById<ImageButton> (Resource.Id.imgbtn_share);
-			delete.Click += new EventHandler (ShareClick); 	
+			var share = FindViewById<ImageButton> (Resource.Id.imgbtn_share);
+			share.Click += ShareClick; 	
 
 			operateEdit.Click += delegate(object sender, EventArgs e) {
 				// set Note Field for Editing
-				container2.SetBackgroundColor (Color.Argb (170, 0, 0, 0));
+				editPanel.SetBackgroundColor (Color.Argb (170, 0, 0, 0));
 				textNoteEdit.Visibility = ViewStates.Visible;
 				operateOk.Visibility = ViewStates.Visible;
 				opRotate.Visibility = ViewStates.Gone;
@@ -162,7 +162,7 @@ namespace Drevo
 
 				textNoteShow.Text = curPhoto.Description;
 				// set operate colour
-				container2.SetBackgroundColor (Color.Argb (0, 0, 0, 0));	
+				editPanel.SetBackgroundColor (Color.Argb (0, 0, 0, 0));	
 			};
 
 			textNoteShow.SetOnTouchListener (this);
@@ -230,7 +230,7 @@ namespace Drevo
 			Context context;
 			int startPosition;
 			IList<Photo> photos;
-			System.Collections.Hashtable myHT;
+			System.Collections.Hashtable imageViews;
 
 
 
@@ -238,10 +238,10 @@ namespace Drevo
 				this.context = context;
 				this.startPosition = startPosition;
 				this.photos = photos;
-				myHT = new System.Collections.Hashtable ();
+				imageViews = new System.Collections.Hashtable ();
 			}
 			public void RotateCurIV(int current_item, int angle) {
-				var imgView = (ImageView)myHT[current_item];
+				var imgView = (ImageView)imageViews[current_item];
 				var bitmap = PhotoManager.decodeSampledBitmapFromFile (photos [current_item].Path, imgView.Width, imgView.Height);
 				var ratio = (float)bitmap.Width / (float)bitmap.Height;
 				var newbitmap = Bitmap.CreateScaledBitmap (bitmap, (int)(imgView.Width * ratio), imgView.Width, true);
@@ -290,7 +290,7 @@ namespace Drevo
 
 				container.AddView (imageView, 0);
 				try {
-					myHT.Add (position, imageView);
+					imageViews.Add (position, imageView);
 
 				}
 				catch
@@ -300,9 +300,8 @@ namespace Drevo
 			}
 
 			public override void DestroyItem (ViewGroup container, int position, Java.Lang.Object @object) {
-				ViewPager pager =(ViewPager) container;
-				pager.RemoveView ((ImageView)@object);
-				myHT.Remove (position);
+				container.RemoveView ((ImageView)@object);
+				imageViews.Remove (position);
 			}
 		}
 
@@ -332,7 +331,7 @@ namespace Drevo
 				case MotionEventActions.PointerUp:
 					break;
 			}
-			container2.Invalidate();
+			editPanel.Invalidate();
 			return true;
 		}
 	}

@@ -176,10 +176,10 @@ namespace Drevo
         }
 
         private int CalcIntID (string ff) {
-            Encoding unicode = Encoding.ASCII;
-            byte[] unicodeBytes = unicode.GetBytes(ff);
+            Encoding ascii = Encoding.ASCII;
+            byte[] asciiBytes = ascii.GetBytes(ff);
             int p = 1;
-            foreach (byte b in unicodeBytes) {
+            foreach (byte b in asciiBytes) {
                 p *= (int)b;
             }
             return Math.Abs(p);
@@ -321,8 +321,8 @@ namespace Drevo
 				PersonManager.DeletePerson(person);
 			}
             
-            ISharedPreferences editor = PreferenceManager.GetDefaultSharedPreferences(this);
-            editor.Edit().PutInt("refresh_home", 1).Apply();
+            ISharedPreferences preferences = PreferenceManager.GetDefaultSharedPreferences(this);
+            preferences.Edit().PutInt("refresh_home", 1).Apply();
 
 
 			// clearing it's imageview from outdated info

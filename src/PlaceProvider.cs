@@ -78,13 +78,13 @@ namespace Drevo
                             searchResults = singleParser.Parse(new JSONObject(sDetails));
                             for (int j = 0; j < searchResults.Count; ++j)
                             {
-                                Dictionary<string, string> hmm = searchResults[j];
+                                Dictionary<string, string> location = searchResults[j];
 
                                 // matrix cursor에 row 추가
                                 Java.Lang.Object[] row = new Java.Lang.Object[3];
                                 row[0] = hm["description"];
-                                row[1] = hmm["lat"];
-                                row[2] = hmm["lng"];
+                                row[1] = location["lat"];
+                                row[2] = location["lng"];
 
                                 cursor.AddRow(row);
                             }

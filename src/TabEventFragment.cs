@@ -166,7 +166,7 @@ namespace Drevo
 		/// Fetches the person's events again and binds a fresh adapter. An empty result leaves
 		/// items unchanged, so a placeholder built just before stays on screen.
 		/// </summary>
-		public void SetListViewHeightBasedOnChildren()
+		public void ReloadEvents()
 		{
 			List<Event> events = Managers.EventManager.GetEvents (person.ID);
 
@@ -217,7 +217,7 @@ namespace Drevo
 			int refresh = PreferenceManager.GetDefaultSharedPreferences (Activity).GetInt ("refresh_events", 0);
 			if (refresh == 1)
 			{
-				SetListViewHeightBasedOnChildren ();
+				ReloadEvents ();
 				PreferenceManager.GetDefaultSharedPreferences (Activity).Edit ().PutInt ("refresh_events", 0).Apply ();
 			}
 		}

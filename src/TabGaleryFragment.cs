@@ -22,8 +22,8 @@ namespace Drevo
         protected Photo newPhoto;
         protected GridView gv;
         protected string photoLocation;
-        ImageButton ib1;
-        ImageButton ib2;
+        ImageButton galleryButton;
+        ImageButton cameraButton;
 
         public IList<Photo> photos;
 
@@ -61,16 +61,16 @@ namespace Drevo
                     Managers.FileManager.DeletePic(photos[e.Position].Path);
                     Managers.PhotoManager.DeletePhoto(photos[e.Position]);
                     UpdateGallery();
-                    ImageAdapter asd = (ImageAdapter)gv.Adapter;
-                    asd.NotifyDataSetChanged();
+                    ImageAdapter adapter = (ImageAdapter)gv.Adapter;
+                    adapter.NotifyDataSetChanged();
                 };
                 delete_popmenu.Show();
             };
 
-            ib1 = view.FindViewById<ImageButton>(Resource.Id.imageButton1);
-            ib2 = view.FindViewById<ImageButton>(Resource.Id.imageButton2);
+            galleryButton = view.FindViewById<ImageButton>(Resource.Id.imageButton1);
+            cameraButton = view.FindViewById<ImageButton>(Resource.Id.imageButton2);
 
-            ib1.Click +=(object sender, System.EventArgs e) =>
+            galleryButton.Click +=(object sender, System.EventArgs e) =>
             {
                 if(person.ID != 0)
                 AddPicture();
@@ -78,7 +78,7 @@ namespace Drevo
                     Toast.MakeText(Activity, GetString(Resource.String.add_person_first_message), ToastLength.Short).Show();
             };
 
-            ib2.Click += (object sender, System.EventArgs e) =>
+            cameraButton.Click += (object sender, System.EventArgs e) =>
             {
                 if(person.ID != 0)
                 TakeAPicture();
@@ -123,7 +123,7 @@ namespace Drevo
 		{
 			base.OnActivityResult(requestCode, resultCode, data);
 
-			ImageAdapter asd = (ImageAdapter)gv.Adapter;
+			ImageAdapter adapter = (ImageAdapter)gv.Adapter;
 
 			if (requestCode == 0 && resultCode == (int)Result.Ok)
 			{
@@ -135,7 +135,7 @@ namespace Drevo
 				newPhoto.Person_id = person.imageID;
 				Managers.PhotoManager.SavePhoto(newPhoto);
 				UpdateGallery();
-				asd.NotifyDataSetChanged();
+				adapter.NotifyDataSetChanged();
 
 			}
 
@@ -147,7 +147,7 @@ namespace Drevo
 				newPhoto.Person_id = person.imageID;
 				Managers.PhotoManager.SavePhoto(newPhoto);
 				UpdateGallery();
-				asd.NotifyDataSetChanged();
+				adapter.NotifyDataSetChanged();
 			}
 		}
 

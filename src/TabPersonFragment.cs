@@ -22,11 +22,11 @@ namespace Drevo
         public CheckBox alive;
         int genderTag;
 	public ImageButton gmapsButton;
-        View sp;
+        View avatarFrame;
         ScrollView sv;
-        LinearLayout fio1;
-        TextView fio2;
-        int heit;
+        LinearLayout fioLarge;
+        TextView fio;
+        int height;
         string locale;
         public static TabPersonFragment newInstance(Person person, int isMe)
         {
@@ -47,14 +47,14 @@ namespace Drevo
             }
             locale = Resources.Configuration.Locale.Language;
             View v = inflater.Inflate(Resource.Layout.frame_person, container, false);
-            sp = v.FindViewById(Resource.Id.fr1);
+            avatarFrame = v.FindViewById(Resource.Id.fr1);
             firstName = v.FindViewById<TextView>(Resource.Id.fr_firstName);
             lastName = v.FindViewById<TextView>(Resource.Id.fr_lastName);
             birthDate = v.FindViewById<TextView>(Resource.Id.fr_birthDate);
             deathDate = v.FindViewById<TextView>(Resource.Id.fr_deathDate);
 
-            fio1 = v.FindViewById<LinearLayout>(Resource.Id.fio_large);
-            fio2 = v.FindViewById<TextView>(Resource.Id.fio);
+            fioLarge = v.FindViewById<LinearLayout>(Resource.Id.fio_large);
+            fio = v.FindViewById<TextView>(Resource.Id.fio);
             sv = v.FindViewById<ScrollView>(Resource.Id.main_scroll);
             sv.SmoothScrollingEnabled = true;
 
@@ -70,7 +70,7 @@ namespace Drevo
         {
 	    base.OnViewCreated(view, savedInstanceState);
 
-            fio2.Click += (object sender, EventArgs e) =>
+            fio.Click += (object sender, EventArgs e) =>
             {
                 if (!person.NoEditProfile)
                     CreateEditDialog(Resource.Id.fr_editLayout, 1);
@@ -117,7 +117,7 @@ namespace Drevo
                 if (ActivityHelper.IsInternetAvailable(Activity))
                 {
                     //Open maps screen
-                    Intent i = new Intent((Context)Activity, typeof(Maps));
+                    Intent i = new Intent(Activity, typeof(Maps));
                     i.PutExtra("marker", person.BirthPlace);
                     i.PutExtra("person_id", person.ID);
                     i.PutExtra("subtitle", PersonDetailsScreen.pds.ABSubtitle.Text);
@@ -125,21 +125,19 @@ namespace Drevo
                 }
                 else
                 {
-                    Toast.MakeText((Context)Activity, Resource.String.no_internet, ToastLength.Short).Show();
+                    Toast.MakeText(Activity, Resource.String.no_internet, ToastLength.Short).Show();
 
                 }
             };
             RenderData();
-            ScrollToNull();
-            ViewTreeObserver viewTreeObserver = personAvatar.ViewTreeObserver;
-            viewTreeObserver.GlobalLayout += (object sender, EventArgs e) =>
+            ScrollToTop();
+            personAvatar.ViewTreeObserver.GlobalLayout += (object sender, EventArgs e) =>
             {
-                ViewTreeObserver viewTreeObserver2 = alive.ViewTreeObserver;
-                viewTreeObserver2.GlobalLayout += (object sender2, EventArgs e2) =>
+                alive.ViewTreeObserver.GlobalLayout += (object sender2, EventArgs e2) =>
                 {
                     float localDensity = Resources.DisplayMetrics.Density;
-                    heit = (int)(personAvatar.Width - (localDensity * 40.0f) + 0.5f);
-                    sp.LayoutParameters.Height = heit;
+                    height = (int)(personAvatar.Width - (localDensity * 40.0f) + 0.5f);
+                    avatarFrame.LayoutParameters.Height = height;
                     alive.Visibility = ViewStates.Visible;
                 };
             };
@@ -158,7 +156,7 @@ namespace Drevo
 
         }
 
-        public void ScrollToNull()
+        public void ScrollToTop()
         {
             sv.ScrollTo(0, 0);
             sv.SmoothScrollTo(0, 0);
@@ -172,13 +170,13 @@ namespace Drevo
                 firstName.Text = "";
             if (string.IsNullOrEmpty(person.LastName) && string.IsNullOrEmpty(person.FirstName))
             {
-                fio2.Visibility = ViewStates.Visible;
-                fio1.Visibility = ViewStates.Gone;
+                fio.Visibility = ViewStates.Visible;
+                fioLarge.Visibility = ViewStates.Gone;
             }
             else
             {
-                fio1.Visibility = ViewStates.Visible;
-                fio2.Visibility = ViewStates.Gone;
+                fioLarge.Visibility = ViewStates.Visible;
+                fio.Visibility = ViewStates.Gone;
             }
             switch (person.BirthPlace)
             {
