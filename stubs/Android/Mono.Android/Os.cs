@@ -172,7 +172,6 @@ namespace Android.OS
     public enum BuildVersionCodes
     {
         JellyBeanMr1 = 17,
-        Lollipop = 21,
         M = 23
     }
 
