@@ -121,8 +121,7 @@ namespace Drevo
 					rotateFlag=false;}
 			}; 
 
-			var share = FindViewById<ImageButton> (Resource.Id.imgbtn_share);
-			share.Click += ShareClick; 	
+			opShare.Click += ShareClick;
 
 			operateEdit.Click += delegate(object sender, EventArgs e) {
 				// set Note Field for Editing
